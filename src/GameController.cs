@@ -54,7 +54,7 @@ public class GameController : MonoBehaviour {
 	public PlayerController playerCtrl;
 	public Transform directionBtnTr;
 	public GameObject[] bgObj;
-	public Light light0;
+	public UnityEngine.Light light0;
 
 	List<Vector3> randomPositionList;
 	float planeIconCounter;
