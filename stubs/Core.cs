@@ -188,6 +188,8 @@ public class Behaviour : Component {
     internal bool started;
     public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
     protected internal virtual void EngineTick() {}
+    // Runs before the scripts' Update, as the engine's own early systems (the event system's input module) do.
+    protected internal virtual void EarlyTick() {}
 }
 
 public class MonoBehaviour : Behaviour {

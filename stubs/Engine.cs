@@ -14,9 +14,18 @@ public static class Engine {
     public static Action<string> Output = Console.WriteLine;
     public static void Log(string line) => Output(line);
     public static bool quit;
+    static readonly List<GameObject> assets = new List<GameObject>();
+    // HOST EXTRA: makes a built object a prefab asset: off the scene (no Start/Update, not found), kept across loads, Instantiate-able.
+    public static GameObject MakeAsset(GameObject g) {
+        if (g.transform.parentT != null) g.transform.SetParent(null, false);
+        roots.Remove(g);
+        assets.Add(g);
+        return g;
+    }
     internal static List<GameObject> roots = new List<GameObject>();
     internal static HashSet<Object> toDestroy = new HashSet<Object>();
     internal static string pendingScene;
+    internal static float loadAt;
     static List<Routine> routines = new List<Routine>();
 
     class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public float until; public Coroutine handle; }
@@ -33,19 +42,21 @@ public static class Engine {
 
     public static void Reset() {
         foreach (GameObject g in All) g.destroyed = true;
-        roots.Clear(); toDestroy.Clear(); routines.Clear(); pendingScene = null; quit = false;
-        Time.time = 0; Time.timeScale = 1; Time.frameCount = 0; Application.targetFrameRate = -1;
+        roots.Clear(); assets.Clear(); toDestroy.Clear(); routines.Clear(); pendingScene = null; quit = false;
+        Time.time = Time.unscaledTime = 0; Time.timeScale = 1; Time.frameCount = 0; Application.targetFrameRate = -1;
         Input.Clear();
     }
 
     public static void Frame() {
-        if (pendingScene != null) LoadPending();
+        if (pendingScene != null && Time.unscaledTime >= loadAt) LoadPending();
         float fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
         Time.unscaledDeltaTime = 1f / fps;
+        Time.unscaledTime += Time.unscaledDeltaTime;
         Time.deltaTime = Time.timeScale / fps;
         Time.time += Time.deltaTime;
         Time.frameCount++;
         Physics.Step();
+        foreach (Behaviour b in Live<Behaviour>()) if (b.isActiveAndEnabled && !b.destroyed) b.EarlyTick();
         foreach (MonoBehaviour m in Live<MonoBehaviour>())
             if (!m.started && m.isActiveAndEnabled && !m.destroyed) { m.started = true; Call(m, "Start"); }
         foreach (MonoBehaviour m in Live<MonoBehaviour>())
@@ -157,6 +168,7 @@ public class AsyncOperation : YieldInstruction { public bool isDone { get; inter
 public static class Time {
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
+    public static float unscaledTime { get; internal set; }
     public static float time { get; internal set; }
     public static float timeScale { get; set; } = 1;
     public static int frameCount { get; internal set; }
@@ -235,7 +247,8 @@ public static class SceneManager {
     internal static Dictionary<string, Action> builders = new Dictionary<string, Action>();
     internal static AsyncOperation asyncOp;
     public static void Register(string name, Action build) => builders[name] = build;
-    public static void LoadScene(string name) => Engine.pendingScene = name;
-    public static AsyncOperation LoadSceneAsync(string name) { Engine.pendingScene = name; return asyncOp = new AsyncOperation(); }
+    public static void LoadScene(string name) { Engine.pendingScene = name; Engine.loadAt = 0; }
+    // An async load takes a second of loading while the old scene runs on.
+    public static AsyncOperation LoadSceneAsync(string name) { Engine.pendingScene = name; Engine.loadAt = Time.unscaledTime + 1; return asyncOp = new AsyncOperation(); }
 }
 }

@@ -95,7 +95,7 @@ public class EventSystem : Behaviour {
   // press → enter + PointerDown; release → PointerUp, PointerClick (if released over the pressed handler) and exit.
   // As in Unity, a drag beyond pixelDragThreshold whose drag handler (the nearest ScrollRect or EventTrigger up the chain)
   // is not the pressed object cancels the press (PointerUp, no click): a Button in a scroll list doesn't click after a drag.
-  protected internal override void EngineTick() {
+  protected internal override void EarlyTick() {
     if (current != this) return;
     bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0), held = Input.GetMouseButton(0);
     if (!down && !up && !held) return;
