@@ -243,7 +243,7 @@ public class RoseGardenCtrl : MonoBehaviour
         {
             case -1:
                 // if star is enough, unlock rose
-                if (GlobalInfo.starPoint > GlobalInfo.roseGardenUnlockStar[idx])
+                if (GlobalInfo.starPoint >= GlobalInfo.roseGardenUnlockStar[idx])
                 {
                     // play audio
                     audioSource.clip = unlockRoseAudio;

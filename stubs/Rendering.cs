@@ -58,6 +58,7 @@ public class Renderer : Component {
     }
     set => mat = value;
   }
+  public Material sharedMaterial { get => mat; set => mat = value; }
 }
 
 public class MeshRenderer : Renderer {}
