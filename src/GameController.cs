@@ -371,7 +371,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void OnApplicationPause(bool pauseStatus){
-		if(pauseStatus){
+		if(!pauseStatus){
 			if(GlobalInfo.nowPlayState == 4){
 				ResumeBtnClick ();
 			}
@@ -542,13 +542,13 @@ public class GameController : MonoBehaviour {
 								randomPosition = rotation * Vector3.up * (groundSize - 0.3f);
 								tmpObj = Instantiate(sampleObj, randomPosition, Quaternion.FromToRotation(Vector3.up, randomPosition));
 								Transform head = tmpObj.transform.Find("Head");
-								if (RayHitCheck(head.localPosition, tmpObj.transform.forward, 8)) {
+								if (RayHitCheck(head.position, tmpObj.transform.forward, 8)) {
 									continue;
-								} else if (RayHitCheck(head.localPosition, tmpObj.transform.right, 8)) {
+								} else if (RayHitCheck(head.position, tmpObj.transform.right, 8)) {
 									continue;
-								} else if (RayHitCheck(head.localPosition, -tmpObj.transform.forward, 8)) {
+								} else if (RayHitCheck(head.position, -tmpObj.transform.forward, 8)) {
 									continue;
-								} else if (RayHitCheck(head.localPosition, -tmpObj.transform.right, 8)) {
+								} else if (RayHitCheck(head.position, -tmpObj.transform.right, 8)) {
 									continue;
 								} else {
 									if(tmpObj != null){

@@ -683,7 +683,6 @@ public class PlayerController : MonoBehaviour {
 			}
 			playerAnimation.clip = playerAnim.flying;
 			playerAnimation.Play ();
-			gameController.InitPlaneIcon ();
 			onPlaneRemaining = onPlaneTime;
 			onPlaneMode = true;
 			isMoveBack = false;
