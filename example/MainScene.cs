@@ -282,7 +282,7 @@ public static class MainScene {
             float y = 1560 - 260 * r;
             Btn(rows[r].name + "Item", menu, 745, y, 150, 150, mc, "CharShopBtnClick", rows[r].item);
             gauges[r] = Kit.Ui(rows[r].name + "Gauge", menu, 950, y + 45, 250, 30);
-            for (int k = 0; k < rows[r].cells; k++) Kit.Picture("Cell" + (k + 1), gauges[r].transform, 838 + 28 * k, y + 45, 24, 24, "GaugeCell");
+            for (int k = 0; k < rows[r].cells; k++) Kit.Picture("Cell" + (k + 1), gauges[r].transform, 838 + 28 * k, y + 45, 24, 24, "GaugeCell").color = new Color(1, 1, 1, 26 / 255f);
             buttons[r] = Btn("Btn" + rows[r].name + "LvUp", menu, 950, y - 40, 220, 90, mc, rows[r].lvUp);
             prices[r] = Kit.Label(rows[r].name + "Price", buttons[r].transform, 950, y - 40, 200, 80);
         }

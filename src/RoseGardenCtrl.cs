@@ -185,14 +185,14 @@ public class RoseGardenCtrl : MonoBehaviour
             // grow rose
             roses[selectIdx].PlantRose(2);
             GlobalInfo.SetRosePlanetInfo(planetId, selectIdx, roses[selectIdx]);
+
+            // Rose Notification
+            RoseNotification(GlobalInfo.requiredTime[2] / 10);
         }
 
         // seedmenu off
         seedMenu.SetActive(false);
         selectIdx = -1;
-
-        // Rose Notification
-        RoseNotification(GlobalInfo.requiredTime[2] / 10);
     }
 
     // Seed3 button Click
@@ -212,14 +212,14 @@ public class RoseGardenCtrl : MonoBehaviour
             // grow rose
             roses[selectIdx].PlantRose(3);
             GlobalInfo.SetRosePlanetInfo(planetId, selectIdx, roses[selectIdx]);
+
+            // Rose Notification
+            RoseNotification(GlobalInfo.requiredTime[3] / 10);
         }
 
         // seedmenu off
         seedMenu.SetActive(false);
         selectIdx = -1;
-
-        // Rose Notification
-        RoseNotification(GlobalInfo.requiredTime[3] / 10);
     }
 
     public void RoseNotification(int time)
