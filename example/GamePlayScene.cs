@@ -213,7 +213,8 @@ public static class GamePlayScene {
             topStars[i] = UI("TopStar" + tiers[i], title.transform, CX + 80 * (i - 1), 1640, 70, 70).AddComponent<Animator>();
             topStars[i].runtimeAnimatorController = TopStar(tiers[i]);
         }
-        UI("ImgCountDown", ct, CX, 1100, 400, 400);
+        var countImg = UI("ImgCountDown", ct, CX, 1100, 400, 400).GetComponent<Image>();
+        count.clip.sample = (g, t) => countImg.sprite = Kit.Sprite("Count" + Mathf.Clamp(3 - (int)t, 1, 3));   // 3, 2, 1
         UI("Minimap", ct, 880, 1480, 360, 360).GetComponent<Image>().raycastTarget = false;
         var jump = UI("BtnJump", ct, 900, 300, 260, 260);
         jump.AddComponent<BtnJumpCtr>().playerCtrObj = player;
@@ -305,25 +306,37 @@ public static class GamePlayScene {
         return c;
     }
 
-    // Maze walls of map 3: rings of wall boxes between the corridor latitudes where GameController places things,
-    // each ring with one gap, the gaps alternating sides so that the way to the far pole winds.
+    // Maze walls of map 3 (too tall to jump over). Rings of wall boxes between the corridor latitudes where GameController
+    // places things, each with one gap, the gaps alternating sides so that the way to the far pole winds; and walls along
+    // the meridians that cross the corridors: one across each inner band, on one side of its gaps only, and two spurs
+    // into each polar band that stop short of the pole. Every part stays reachable; near a cross wall the probe's rays
+    // hit it, so placement skips the spots beside it.
     static void MazeWalls(Transform walls, int lv, float r) {
         float[] corridors = lv <= 2 ? new[] { 65f, 115f } : lv == 3 ? new[] { 50f, 90f, 130f } : lv == 4 ? new[] { 40f, 74f, 106f, 140f }
             : new[] { 34f, 56f, 78f, 102f, 124f, 146f };
-        for (int w = 0; w + 1 < corridors.Length; w++) {
-            float lat = (corridors[w] + corridors[w + 1]) / 2 * Mathf.Deg2Rad, ring = r * Mathf.Sin(lat);
+        int m = corridors.Length;
+        float Ring(int w) => (corridors[w] + corridors[w + 1]) / 2;   // latitude (from the start pole) of ring w
+        void Wall(float lat, float lon, float width, float length) {
+            float la = lat * Mathf.Deg2Rad, lo = lon * Mathf.Deg2Rad;
+            var dir = new Vector3(Mathf.Sin(la) * Mathf.Cos(lo), Mathf.Cos(la), Mathf.Sin(la) * Mathf.Sin(lo));
+            var east = new Vector3(-Mathf.Sin(lo), 0, Mathf.Cos(lo));
+            var wall = Go("Wall", walls, default, "MazeWall");
+            Box(wall, new Vector3(width, 12, length));   // x along the ring, z along the meridian
+            wall.transform.localPosition = ToGround * (dir * r);
+            wall.transform.localRotation = ToGround * Quaternion.LookRotation(Vector3.Cross(east, dir), dir);
+        }
+        for (int w = 0; w + 1 < m; w++) {
+            float ring = r * Mathf.Sin(Ring(w) * Mathf.Deg2Rad);
             int n = (int)Math.Ceiling(2 * Mathf.PI * ring / 10f);
             float step = 360f / n, gap = 180f * w + 45f, gapHalf = 8f / ring * Mathf.Rad2Deg;
-            for (int i = 0; i < n; i++) {
-                float lon = i * step;
-                if (Mathf.Abs(Mathf.Repeat(lon - gap + 180f, 360f) - 180f) < gapHalf) continue;
-                var dir = new Vector3(Mathf.Sin(lat) * Mathf.Cos(lon * Mathf.Deg2Rad), Mathf.Cos(lat), Mathf.Sin(lat) * Mathf.Sin(lon * Mathf.Deg2Rad));
-                var wall = Go("Wall", walls, default, "MazeWall");
-                Box(wall, new Vector3(2 * Mathf.PI * ring / n + 0.5f, 12, 1));   // too tall to jump over
-                wall.transform.localPosition = ToGround * (dir * r);
-                var east = new Vector3(-Mathf.Sin(lon * Mathf.Deg2Rad), 0, Mathf.Cos(lon * Mathf.Deg2Rad));   // along the ring
-                wall.transform.localRotation = ToGround * Quaternion.LookRotation(Vector3.Cross(east, dir), dir);
-            }
+            for (int i = 0; i < n; i++)
+                if (Mathf.Abs(Mathf.Repeat(i * step - gap + 180f, 360f) - 180f) >= gapHalf) Wall(Ring(w), i * step, 2 * Mathf.PI * ring / n + 0.5f, 1);
+        }
+        for (int k = 0; k < m; k++) {   // band k holds corridor k; its way in is ring k-1's gap, its way out ring k's
+            float from = k == 0 ? 2 * corridors[0] - Ring(0) : Ring(k - 1), to = k == m - 1 ? 2 * corridors[k] - Ring(k - 1) : Ring(k);
+            float gate = k == 0 ? 45f : 180f * (k - 1) + 45f, length = (to - from) * Mathf.Deg2Rad * r;
+            if (k == 0 || k == m - 1) { Wall((from + to) / 2, gate + 90, 1, length); Wall((from + to) / 2, gate - 90, 1, length); }
+            else Wall((from + to) / 2, gate + 90, 1, length);
         }
     }
 

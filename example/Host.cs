@@ -14,6 +14,7 @@ using UnityEngine.UI;
 namespace Example {
 public class Host {
     public const string Usage = "commands: wait S | down X Y | move X Y | up | tap X Y | key Escape | click NAME | press NAME | release NAME"
+                              + " | focus on|off | pause on|off"
                               + " | choose LABEL | show [NAME]   (X Y in screen pixels, Y up from the bottom)";
     readonly bool paced;
     readonly Stopwatch clock = Stopwatch.StartNew();
@@ -44,6 +45,8 @@ public class Host {
                 Input.SetMouse(false, finger); Engine.Frame();
                 break;
             case "key" when w.Length == 2 && Enum.TryParse(w[1], true, out KeyCode key): Input.PressKey(key); Engine.Frame(); break;
+            case "focus" when arg == "on" || arg == "off": Engine.SetFocus(arg == "on"); Engine.Frame(); break;
+            case "pause" when arg == "on" || arg == "off": Engine.SetPause(arg == "on"); Engine.Frame(); break;
             case "click" when arg != null: Pointer(arg, EventSystem.Click); break;
             case "press" when arg != null: Pointer(arg, EventSystem.Press); break;
             case "release" when arg != null: Pointer(arg, EventSystem.Release); break;
@@ -97,19 +100,35 @@ public class Host {
             if (c.gameObject.activeInHierarchy) Tree(c.gameObject, depth + 1);
     }
 
+    // One object: its line (and, on the canvas, its active subtree). Several of that name (or clones of it): the nearest
+    // few to the main camera, active ones first, each with its distance.
     static void ShowOne(string name) {
-        GameObject go = Engine.All.FirstOrDefault(g => g.name == name && g.activeInHierarchy) ?? Engine.All.FirstOrDefault(g => g.name == name);
-        if (go == null) { Engine.Log("no object " + name); return; }
+        const int Most = 5;
+        Camera cam = MainCamera();
+        float Distance(GameObject g) => cam == null || OnCanvas(g.transform) ? 0 : Vector3.Distance(g.transform.position, cam.transform.position);
+        List<GameObject> all = Engine.All.Where(g => g.name == name || g.name == name + "(Clone)")
+                                         .OrderBy(g => !g.activeInHierarchy).ThenBy(Distance).ToList();
+        if (all.Count == 0) { Engine.Log("no object " + name); return; }
+        if (all.Count == 1) {
+            GameObject go = all[0];
+            Engine.Log(Line(go, cam));
+            if (OnCanvas(go.transform) && go.activeInHierarchy)
+                foreach (Transform c in go.transform) if (c.gameObject.activeInHierarchy) Tree(c.gameObject, 1);
+            return;
+        }
+        int active = all.Count(g => g.activeInHierarchy);
+        Engine.Log(all.Count + " objects " + name + " (" + active + " active)" + (all.Count > Most ? ", the nearest " + Most : "") + ":");
+        foreach (GameObject go in all.Take(Most))
+            Engine.Log("  " + Line(go, cam) + (cam != null && !OnCanvas(go.transform) ? "  distance " + Num(Distance(go), "0.#") : ""));
+    }
+
+    static string Line(GameObject go, Camera cam) {
         Vector3 p = go.transform.position;
         string line = go.name + (go.activeInHierarchy ? "" : " (inactive)") + Describe(go, false) + "  world " + Vec(p);
-        if (OnCanvas(go.transform)) line += "  screen " + Vec2(p);
-        else {
-            line += "  rotation " + Vec(go.transform.eulerAngles);
-            if (MainCamera() is Camera cam && cam.gameObject != go) { Vector3 s = cam.WorldToScreenPoint(p); line += "  screen " + Vec2(s) + (s.z > 0 ? "" : " (behind)"); }
-        }
-        Engine.Log(line);
-        if (OnCanvas(go.transform) && go.activeInHierarchy)
-            foreach (Transform c in go.transform) if (c.gameObject.activeInHierarchy) Tree(c.gameObject, 1);
+        if (OnCanvas(go.transform)) return line + "  screen " + Vec2(p);
+        line += "  rotation " + Vec(go.transform.eulerAngles);
+        if (cam != null && cam.gameObject != go) { Vector3 s = cam.WorldToScreenPoint(p); line += "  screen " + Vec2(s) + (s.z > 0 ? "" : " (behind)"); }
+        return line;
     }
 
     static bool OnCanvas(Transform t) => t is RectTransform && (t.GetComponent<Canvas>() != null || t.parent != null && OnCanvas(t.parent));

@@ -8,6 +8,10 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
 
 public class Collider : Component {
+  // Every collider made by AddComponent or Instantiate, so that a raycast need not walk the hierarchy; dead ones are dropped as met.
+  internal static readonly List<Collider> registry = new List<Collider>();
+  public Collider() { registry.Add(this); }
+  protected internal override void AfterClone(Dictionary<Object, Object> map) { registry.Add(this); }
   public bool isTrigger { get; set; }
   public bool enabled { get; set; } = true;
   // World shape, refreshed by Shape(): a capsule (segment a-b, radius r; a sphere when a == b) or an oriented box
@@ -15,9 +19,17 @@ public class Collider : Component {
   internal bool box; internal Vector3 a, b, c, ax, ay, az, h, bc; internal float r, br; internal int index;
   internal virtual void Shape() { a = b = bc = c = transform.position; r = br = 0; }
   internal static float MaxAbs(float x, float y) => Math.Max(Math.Abs(x), Math.Abs(y));
-  internal void Capsule(Vector3 center, float radius, float halfLength) {
-    c = transform.TransformPoint(center); r = radius; box = false;
-    Vector3 up = transform.up * Math.Max(0f, halfLength);
+  // One walk up the parents for what Transform gives in three: TransformPoint(p), rotation and lossyScale.
+  internal static Vector3 World(Transform t, Vector3 p, out Quaternion rot, out Vector3 scale) {
+    Vector3 q = t.localPosition + t.localRotation * Vector3.Scale(t.localScale, p);
+    if (t.parentT is null) { rot = t.localRotation; scale = t.localScale; return q; }
+    Vector3 w = World(t.parentT, q, out Quaternion pr, out Vector3 ps);
+    rot = pr * t.localRotation; scale = Vector3.Scale(ps, t.localScale);
+    return w;
+  }
+  internal void Capsule(Vector3 centre, Quaternion rot, float radius, float halfLength) {
+    c = centre; r = radius; box = false;
+    Vector3 up = rot * Vector3.up * Math.Max(0f, halfLength);
     a = c - up; b = c + up; bc = c; br = Math.Max(0f, halfLength) + r;
   }
 }
@@ -25,7 +37,10 @@ public class Collider : Component {
 public class SphereCollider : Collider {
   public float radius { get; set; } = 0.5f;
   public Vector3 center { get; set; }
-  internal override void Shape() { Vector3 s = transform.lossyScale; Capsule(center, radius * Math.Max(MaxAbs(s.x, s.y), Math.Abs(s.z)), 0f); }
+  internal override void Shape() {
+    Vector3 w = World(transform, center, out Quaternion q, out Vector3 s);
+    Capsule(w, q, radius * Math.Max(MaxAbs(s.x, s.y), Math.Abs(s.z)), 0f);
+  }
 }
 
 public class CapsuleCollider : Collider {   // along local y
@@ -33,8 +48,8 @@ public class CapsuleCollider : Collider {   // along local y
   public float height { get; set; } = 2f;
   public Vector3 center { get; set; }
   internal override void Shape() {
-    Vector3 s = transform.lossyScale; float rad = radius * MaxAbs(s.x, s.z);
-    Capsule(center, rad, height * Math.Abs(s.y) / 2f - rad);
+    Vector3 w = World(transform, center, out Quaternion q, out Vector3 s); float rad = radius * MaxAbs(s.x, s.z);
+    Capsule(w, q, rad, height * Math.Abs(s.y) / 2f - rad);
   }
 }
 
@@ -42,8 +57,8 @@ public class BoxCollider : Collider {
   public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
   public Vector3 center { get; set; }
   internal override void Shape() {
-    Transform t = transform; Vector3 s = t.lossyScale, z = size;
-    box = true; c = bc = t.TransformPoint(center); ax = t.right; ay = t.up; az = t.forward;
+    Vector3 z = size;
+    box = true; c = bc = World(transform, center, out Quaternion q, out Vector3 s); ax = q * Vector3.right; ay = q * Vector3.up; az = q * Vector3.forward;
     h = new Vector3(Math.Abs(z.x * s.x) / 2f, Math.Abs(z.y * s.y) / 2f, Math.Abs(z.z * s.z) / 2f);
     br = (float)Math.Sqrt(Physics.Dot(h, h));
   }
@@ -63,20 +78,31 @@ public static class Physics {
     hitInfo = default;
     Vector3 o = ray.origin, d = ray.direction.normalized;
     float best = maxDistance; Collider hit = null;
-    foreach (GameObject go in Engine.All) {
-      if (go.layer == 2 || !go.activeInHierarchy) continue;
-      foreach (Component comp in go.components) {
-        if (!(comp is Collider col) || !col.enabled || col.destroyed) continue;
-        col.Shape();
-        Vector3 m = col.bc - o; float tc = Dot(m, d), off = Dot(m, m) - tc * tc;   // bounding sphere first
-        if (tc + col.br < 0f || tc - col.br > best || off > col.br * col.br) continue;
-        float t = col.box ? RayBox(o, d, col) : RayCapsule(o, d, col.a, col.b, col.r);
-        if (t >= 0f && t <= best) { best = t; hit = col; }
-      }
+    List<Collider> all = Collider.registry;
+    Transform lastParent = null; bool parentOn = false;   // siblings sit together in the registry: their parent's state is asked once
+    for (int i = all.Count - 1; i >= 0; i--) {
+      Collider col = all[i]; GameObject go = col.gameObject;
+      if (col.destroyed || go is object && go.destroyed) { all[i] = all[all.Count - 1]; all.RemoveAt(all.Count - 1); continue; }
+      if (go is null || !col.enabled || go.layer == 2 || !go.activeSelf) continue;
+      Transform p = go.transform.parentT;
+      if (p is object && !ReferenceEquals(p, lastParent)) { lastParent = p; parentOn = p.gameObject.activeInHierarchy; }
+      if (p is object && !parentOn) continue;
+      col.Shape();
+      Vector3 m = col.bc - o; float tc = Dot(m, d), off = Dot(m, m) - tc * tc;   // bounding sphere first
+      if (tc + col.br < 0f || tc - col.br > best || off > col.br * col.br) continue;
+      float t = col.box ? RayBox(o, d, col) : RayCapsule(o, d, col.a, col.b, col.r);
+      if (t >= 0f && t <= best && InScene(go)) { best = t; hit = col; }
     }
     if (hit is null) return false;
     hitInfo = new RaycastHit { collider = hit, distance = best, point = o + d * best };
     return true;
+  }
+
+  // On the loaded scene, not a prefab asset: its root is one of the scene's roots.
+  static bool InScene(GameObject go) {
+    GameObject root = go.transform.root.gameObject;
+    foreach (GameObject r in Engine.roots) if (ReferenceEquals(r, root)) return true;
+    return false;
   }
 
   // ---- triggers: called by Engine.Frame once per frame ----
