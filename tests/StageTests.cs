@@ -354,6 +354,8 @@ public class StageTests : FreshGame
             if (early) Do("press BtnJump"); else Assert.True(Until(() => !pc.planeObj.activeSelf, 0.6f));
             Assert.Equal((0f, false, "BtnJump", "Idle"), (Height, pc.planeObj.activeSelf, Sprite("BtnJump"), pc.playerAnimation.clip.name));
         }
+        Wait(11);
+        Assert.Single(Clones("PlaneIcon"));                                     // a pickup frees one place: the cap holds
     }
 
     [Fact]
