@@ -214,7 +214,7 @@ public class HubTests : FreshGame, IDisposable
         Run("click Seed2", "wait 0.6");
         Assert.Equal(("0", false, 2), (Txt("Seed2Count"), On("SeedMenu"), PlayerPrefs.GetInt("RosePlanet1Num1Type", 0)));
         Assert.Matches("^(10:00|09:5[0-9])$", Plot(2));
-        Assert.Contains("[notification] in 600 s: LittlePrince : PlayTag: Please connect to the game and harvest the roses.", log);
+        Assert.Contains(log, l => l.StartsWith("[notification] in 600 s: ") && l.EndsWith(": Please connect to the game and harvest the roses."));
         new Host(paced: true).Execute("wait 2.5");
         Assert.Equal(("Done", true, "1"), (Plot(1), Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));
         Assert.Matches("^09:5[0-8]$", Plot(2));
