@@ -15,15 +15,15 @@ public static class GamePlayScene {
 
     public static void Build() {
         // ---- animator controllers (scenes.md §3.5) ----
-        var beginClip = Clip("PlayBeginCamera", 3f, false);
+        var beginClip = Kit.Clip("PlayBeginCamera", 3f, false);
         beginClip.AddEvent(new AnimationEvent { time = 3f, functionName = "FlyingFinished" });
         var camCtrl = new RuntimeAnimatorController { name = "MainCamera" };
         var begin = camCtrl.AddState("PlayBeginCamera", beginClip, new PlayBeginCamera());
-        var send = camCtrl.AddState("StartCountDownSend", Clip("StartCountDownSend", 0.5f, false), new StartCountDownSend());
-        var count = camCtrl.AddState("StartCountDown", Clip("StartCountDown", 3f, false), new StartCountDown());
-        var playing = camCtrl.AddState("Playing", Clip("Playing"));
-        var end = camCtrl.AddState("PlayEndCamera", Clip("PlayEndCamera", 2f, false), new PlayEndCamera());
-        var done = camCtrl.AddState("End", Clip("End"));
+        var send = camCtrl.AddState("StartCountDownSend", Kit.Clip("StartCountDownSend", 0.5f, false), new StartCountDownSend());
+        var count = camCtrl.AddState("StartCountDown", Kit.Clip("StartCountDown", 3f, false), new StartCountDown());
+        var playing = camCtrl.AddState("Playing", Kit.Clip("Playing"));
+        var end = camCtrl.AddState("PlayEndCamera", Kit.Clip("PlayEndCamera", 2f, false), new PlayEndCamera());
+        var done = camCtrl.AddState("End", Kit.Clip("End"));
         begin.AddTransition(send, null, true);
         send.AddTransition(count, null, true);
         count.AddTransition(playing, null, true);
@@ -49,11 +49,11 @@ public static class GamePlayScene {
         sRun.AddTransition(sStop, a => a.GetFloat("SnakeRemaining") < 0);
 
         var glowCtrl = new RuntimeAnimatorController { name = "Glow" };   // the Light behaviour re-rolls the speed each loop
-        var glow = glowCtrl.AddState("Glow", Clip("Glow"), new global::Light());
+        var glow = glowCtrl.AddState("Glow", Kit.Clip("Glow"), new global::Light());
         glow.AddTransition(glow, null, true);
 
         var starCtrl = new RuntimeAnimatorController { name = "ShootingStar" };
-        starCtrl.AddState("Fly", Clip("ShootingStarFly", 1.5f, false)).AddTransition(starCtrl.AddState("End", null, new ShootingStarEnd()), null, true);
+        starCtrl.AddState("Fly", Kit.Clip("ShootingStarFly", 1.5f, false)).AddTransition(starCtrl.AddState("End", null, new ShootingStarEnd()), null, true);
 
         // ---- prefabs: inactive templates ----
         Transform pf = Go("Prefabs", null).transform;
@@ -63,7 +63,7 @@ public static class GamePlayScene {
         Sphere(fox, 1.2f);
         var foxMover = fox.AddComponent<FoxMover>();
         foxMover.showDistance = 10; foxMover.farDistance = 20;
-        foxMover.anim = new FoxAnim { idle = Clip("FoxIdle"), walk = Clip("FoxWalk"), jump = Clip("FoxJump", 1.6f, false) };
+        foxMover.anim = new FoxAnim { idle = Kit.Clip("FoxIdle"), walk = Kit.Clip("FoxWalk"), jump = Kit.Clip("FoxJump", 1.6f, false) };
         fox.AddComponent<Animator>().runtimeAnimatorController = foxCtrl;
         Legacy(Go("Model", fox.transform), foxMover.anim.idle, foxMover.anim.walk, foxMover.anim.jump);
         Go("pointer", fox.transform, new Vector3(0, 3, 0));
@@ -72,7 +72,7 @@ public static class GamePlayScene {
         Sphere(snake, 1f);
         var snakeMover = snake.AddComponent<SnakeMover>();
         snakeMover.moveSpeed = 15; snakeMover.showDistance = 10; snakeMover.farDistance = 15;
-        snakeMover.anim = new SnakeAnim { idle = Clip("SnakeIdle"), walk = Clip("SnakeWalk"), run = Clip("SnakeRun") };
+        snakeMover.anim = new SnakeAnim { idle = Kit.Clip("SnakeIdle"), walk = Kit.Clip("SnakeWalk"), run = Kit.Clip("SnakeRun") };
         snake.AddComponent<Animator>().runtimeAnimatorController = snakeCtrl;
         Legacy(Go("Model", snake.transform), snakeMover.anim.idle, snakeMover.anim.walk, snakeMover.anim.run);
         Go("pointer", snake.transform, new Vector3(0, 3, 0));
@@ -165,16 +165,16 @@ public static class GamePlayScene {
         Sphere(player, 0.8f, false);
         var model = Go("Model", player.transform);
         var pa = new PlayerAnim {
-            idle = Clip("Idle"), run = Clip("Run"), jump = Clip("Jump", 0.8f, false), flying = Clip("Flying"),
-            bump = Clip("Bump", 0.5f, false), bittenSnake = Clip("BittenSnake", 1.5f, false), gameOver = Clip("GameOver", 1f, false),
-            gameClear = Clip("GameClear"), inShop = Clip("InShop") };
+            idle = Kit.Clip("Idle"), run = Kit.Clip("Run"), jump = Kit.Clip("Jump", 0.8f, false), flying = Kit.Clip("Flying"),
+            bump = Kit.Clip("Bump", 0.5f, false), bittenSnake = Kit.Clip("BittenSnake", 1.5f, false), gameOver = Kit.Clip("GameOver", 1f, false),
+            gameClear = Kit.Clip("GameClear"), inShop = Kit.Clip("InShop") };
         pc.playerAnim = pa;
         pc.playerAnimation = Legacy(model, pa.idle, pa.run, pa.jump, pa.flying, pa.bump, pa.bittenSnake, pa.gameOver, pa.gameClear, pa.inShop);
         pc.charDecos = new GameObject[10];
         for (int i = 0; i < 10; i++) pc.charDecos[i] = Go("Deco" + i, model.transform);
         var plane = Go("Plane", player.transform);
         pc.planeObj = plane;
-        pc.planeAnim = Legacy(plane, Clip("Fly"));
+        pc.planeAnim = Legacy(plane, Kit.Clip("Fly"));
 
         var camGo = Go("Main Camera", root.transform, new Vector3(0, 20, -15), "MainCamera");
         camGo.transform.localRotation = Quaternion.Euler(45, 0, 0);
@@ -297,8 +297,8 @@ public static class GamePlayScene {
     static RuntimeAnimatorController TopStar(string tier) {
         var c = new RuntimeAnimatorController { name = "TopStar" + tier };
         var sprite = Kit.Sprite("Star" + tier);
-        var hidden = c.AddState("Hidden", Clip(tier + "StarHidden", 0.3f, false));
-        var shown = c.AddState("Shown", Clip(tier + "StarShown", 0.3f, false));
+        var hidden = c.AddState("Hidden", Kit.Clip(tier + "StarHidden", 0.3f, false));
+        var shown = c.AddState("Shown", Kit.Clip(tier + "StarShown", 0.3f, false));
         hidden.clip.sample = (g, t) => { var im = g.GetComponent<Image>(); im.sprite = sprite; im.color = new Color(1, 1, 1, 0); };
         shown.clip.sample = (g, t) => { var im = g.GetComponent<Image>(); im.sprite = sprite; im.color = new Color(1, 1, 1, 1); };
         hidden.AddTransition(shown, a => a.GetBool("isExist"));
@@ -362,8 +362,8 @@ public static class GamePlayScene {
     static Text Txt(string name, Transform parent, float x, float y) => Kit.Label(name, parent, x, y, 200, 60);
 
     static SphereCollider Sphere(GameObject g, float radius, bool trigger = true) {
-        var c = g.AddComponent<SphereCollider>();
-        c.radius = radius; c.isTrigger = trigger;
+        SphereCollider c = Kit.Sphere(g, radius);
+        c.isTrigger = trigger;
         return c;
     }
 
@@ -376,8 +376,6 @@ public static class GamePlayScene {
         var c = g.AddComponent<BoxCollider>();
         c.size = size; c.isTrigger = true;
     }
-
-    static AnimationClip Clip(string name, float length = 1f, bool loop = true) => new AnimationClip { name = name, length = length, loop = loop };
 
     static Animation Legacy(GameObject g, params AnimationClip[] clips) {
         var a = g.AddComponent<Animation>();

@@ -17,19 +17,15 @@ public class StateMachineBehaviour : ScriptableObject {
 
 public struct AnimatorStateInfo {
     readonly string stateName;
-    internal AnimatorStateInfo(string name, float normalizedTime, float length) { stateName = name; this.normalizedTime = normalizedTime; this.length = length; }
+    internal AnimatorStateInfo(string name, float normalizedTime) { stateName = name; this.normalizedTime = normalizedTime; }
     public float normalizedTime { get; }
-    public float length { get; }
-    public bool IsName(string name) => stateName != null && (name == stateName || name == "Base Layer." + stateName);
+    public bool IsName(string name) => stateName != null && name == stateName;
 }
 
 public class AnimationEvent {
     public float time;
     public string functionName;
     public Object objectReferenceParameter;
-    public string stringParameter;
-    public float floatParameter;
-    public int intParameter;
 }
 
 public class AnimationClip : Object {
@@ -56,9 +52,7 @@ public class AnimationClip : Object {
 
     static void Send(GameObject go, AnimationEvent e) {
         if (string.IsNullOrEmpty(e.functionName) || go == null) return;
-        object arg = (object)e.objectReferenceParameter ?? (!string.IsNullOrEmpty(e.stringParameter) ? e.stringParameter
-            : e.floatParameter != 0 ? e.floatParameter : e.intParameter != 0 ? (object)e.intParameter : null);
-        go.SendMessage(e.functionName, arg);
+        go.SendMessage(e.functionName, e.objectReferenceParameter);
     }
 
     internal float SampleTime(float t) => length <= 0 ? 0 : loop ? ((t % length) + length) % length : Math.Clamp(t, 0, length);
@@ -116,7 +110,7 @@ public class Animator : Behaviour {
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
         AnimatorState s = state ?? (controller != null && controller.states.Count > 0 ? controller.states[0] : null);
-        return s == null ? new AnimatorStateInfo(null, 0, 0) : new AnimatorStateInfo(s.name, state == null ? 0 : time / s.Length, s.Length);
+        return s == null ? new AnimatorStateInfo(null, 0) : new AnimatorStateInfo(s.name, state == null ? 0 : time / s.Length);
     }
 
     StateMachineBehaviour[] Behaviours(AnimatorState s) {
@@ -179,7 +173,6 @@ public class AnimationState {
     public AnimationClip clip;
     public float speed = 1f;
     public float time;
-    public float length => clip != null ? clip.length : 0f;
 }
 
 public class Animation : Behaviour {
@@ -188,7 +181,6 @@ public class Animation : Behaviour {
     bool ticked;
 
     public AnimationClip clip { get; set; }
-    public bool playAutomatically { get; set; } = true;
     public bool isPlaying => playing != null;
     public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
 
@@ -207,7 +199,6 @@ public class Animation : Behaviour {
         if (s == null) states.Add(s = new AnimationState { name = clip.name, clip = clip });
         return Play(s);
     }
-    public bool Play(string animation) { AnimationState s = this[animation]; return s != null && Play(s); }
 
     // As in Unity, playing the state that is already playing does not rewind it; other states stop.
     bool Play(AnimationState s) {
@@ -218,7 +209,7 @@ public class Animation : Behaviour {
     public void Stop() { if (playing != null) playing.time = 0; playing = null; }
 
     protected internal override void EngineTick() {
-        if (!ticked) { ticked = true; if (playAutomatically && playing == null && !ReferenceEquals(clip, null)) Play(); }
+        if (!ticked) { ticked = true; if (playing == null && !ReferenceEquals(clip, null)) Play(); }   // plays automatically
         AnimationState s = playing;
         if (s == null || ReferenceEquals(s.clip, null)) return;
         AnimationClip c = s.clip;

@@ -25,19 +25,13 @@ public class Object {
 
     public static void Destroy(Object obj) { if (obj != null) Engine.toDestroy.Add(obj); }
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
 
     static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation) {
         if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-        if (!(original is GameObject) && !(original is Component)) {
-            var plain = (Object)original.MemberwiseClone();
-            plain.name = original.name + "(Clone)";
-            return plain;
-        }
-        GameObject source = original as GameObject ?? ((Component)original).gameObject;
+        var source = (GameObject)original;   // the scripts instantiate GameObjects only
         var map = new Dictionary<Object, Object>();
         GameObject copy = CopyTree(source, map);
         foreach (Object o in map.Values.ToList()) if (o is Component c) Remap(c, map);
@@ -47,7 +41,7 @@ public class Object {
         Engine.roots.Add(copy);
         copy.transform.SetParent(parent, false);
         if (place) { copy.transform.position = position; copy.transform.rotation = rotation; }
-        return map[original];
+        return copy;
     }
 
     static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map) {
@@ -141,8 +135,6 @@ public class GameObject : Object {
     }
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-    public T[] GetComponents<T>() => components.OfType<T>().ToArray();
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
         var found = new List<T>();
@@ -176,11 +168,8 @@ public class Component : Object {
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public string tag { get => gameObject.tag; set => gameObject.tag = value; }
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName, object arg = null) => gameObject.SendMessage(methodName, arg);
 }
 
 public class Behaviour : Component {
@@ -194,10 +183,7 @@ public class Behaviour : Component {
 
 public class MonoBehaviour : Behaviour {
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-    public void StopAllCoroutines() => Engine.StopCoroutines(this);
 }
-
-public enum Space { World, Self }
 
 public class Transform : Component, IEnumerable {
     internal Transform parentT;
@@ -216,7 +202,6 @@ public class Transform : Component, IEnumerable {
     public Transform root => parentT == null ? this : parentT.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public int GetSiblingIndex() => parentT == null ? Engine.roots.IndexOf(gameObject) : parentT.children.IndexOf(this);
     public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
     public Transform Find(string path) {
@@ -251,7 +236,6 @@ public class Transform : Component, IEnumerable {
     }
     public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
@@ -266,29 +250,18 @@ public class Transform : Component, IEnumerable {
         return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
     }
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
-        Quaternion q = Quaternion.AngleAxis(angle, axis);
-        rotation = relativeTo == Space.Self ? rotation * q : q * rotation;
-    }
-    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) {
-        Quaternion q = Quaternion.Euler(x, y, z);
-        if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-    }
+    public void Rotate(Vector3 axis, float angle) => rotation = rotation * Quaternion.AngleAxis(angle, axis);   // in self space
     public void RotateAround(Vector3 point, Vector3 axis, float angle) {
         Quaternion q = Quaternion.AngleAxis(angle, axis);
         position = point + q * (position - point);
         rotation = q * rotation;
     }
-    public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-        position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-    public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-    public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
+    public void Translate(Vector3 translation) => position += TransformDirection(translation);   // in self space
+    public void LookAt(Vector3 worldPosition) {
         Vector3 d = worldPosition - position;
-        if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+        if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, Vector3.up);
     }
-    public void LookAt(Transform target) => LookAt(target.position);
 }
 
 public class RectTransform : Transform {

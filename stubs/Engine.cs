@@ -30,7 +30,6 @@ public static class Engine {
 
     class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public float until; public Coroutine handle; }
 
-    public static IEnumerable<GameObject> Roots => roots.Where(g => !g.destroyed).ToList();
     public static IEnumerable<GameObject> All {
         get {
             var list = new List<GameObject>();
@@ -43,7 +42,7 @@ public static class Engine {
     public static void Reset() {
         foreach (GameObject g in All) g.destroyed = true;
         roots.Clear(); assets.Clear(); toDestroy.Clear(); routines.Clear(); pendingScene = null; quit = false;
-        Time.time = Time.unscaledTime = 0; Time.timeScale = 1; Time.frameCount = 0; Application.targetFrameRate = -1;
+        Time.time = Time.unscaledTime = 0; Time.timeScale = 1; Application.targetFrameRate = -1;
         Input.Clear();
     }
 
@@ -54,7 +53,6 @@ public static class Engine {
         Time.unscaledTime += Time.unscaledDeltaTime;
         Time.deltaTime = Time.timeScale / fps;
         Time.time += Time.deltaTime;
-        Time.frameCount++;
         Physics.Step();
         foreach (Behaviour b in Live<Behaviour>()) if (b.isActiveAndEnabled && !b.destroyed) b.EarlyTick();
         foreach (MonoBehaviour m in Live<MonoBehaviour>())
@@ -94,7 +92,6 @@ public static class Engine {
         if (!r.handle.done) routines.Add(r);
         return r.handle;
     }
-    internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
 
     static bool Ready(Routine r) {
         switch (r.wait) {
@@ -171,7 +168,6 @@ public static class Time {
     public static float unscaledTime { get; internal set; }
     public static float time { get; internal set; }
     public static float timeScale { get; set; } = 1;
-    public static int frameCount { get; internal set; }
 }
 
 public enum KeyCode { None, Escape, Space, Return }
@@ -236,7 +232,6 @@ public static class PlayerPrefs {
     }
     public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int v) ? v : defaultValue;
     public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-    public static bool HasKey(string key) => Values.ContainsKey(key);
     public static void DeleteAll() { Values.Clear(); Save(); }
     public static void Save() => File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value));
 }

@@ -13,20 +13,11 @@ public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnte
 public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-public class BaseEventData {
-  public BaseEventData(EventSystem eventSystem) {}
-}
-
-public class PointerEventData : BaseEventData {
-  public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
+public class PointerEventData {
+  public PointerEventData(EventSystem eventSystem) {}
   public Vector2 position { get; set; }
-  public Vector2 pressPosition { get; set; }
   public GameObject pointerEnter { get; set; }
   public GameObject pointerPress { get; set; }
-  public GameObject rawPointerPress { get; set; }
-  public GameObject pointerDrag { get; set; }
-  public bool eligibleForClick { get; set; }
-  public bool dragging { get; set; }
   public List<GameObject> hovered = new List<GameObject>();
 }
 
@@ -34,16 +25,12 @@ public struct RaycastResult {
   public GameObject gameObject { get; set; }
 }
 
-public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
+public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {
   public virtual void OnPointerEnter(PointerEventData eventData) {}
   public virtual void OnPointerExit(PointerEventData eventData) {}
-  public virtual void OnPointerDown(PointerEventData eventData) {}
-  public virtual void OnPointerUp(PointerEventData eventData) {}
-  public virtual void OnPointerClick(PointerEventData eventData) {}
 }
 
 public class EventSystem : Behaviour {
-  public int pixelDragThreshold { get; set; } = 10;
   PointerEventData mouse;
   static EventSystem cached;
   static PointerEventData host;
@@ -93,8 +80,6 @@ public class EventSystem : Behaviour {
 
   // Standalone input module, touch style: while the button is held, enter/exit follow the object under the pointer;
   // press → enter + PointerDown; release → PointerUp, PointerClick (if released over the pressed handler) and exit.
-  // As in Unity, a drag beyond pixelDragThreshold whose drag handler (the nearest ScrollRect or EventTrigger up the chain)
-  // is not the pressed object cancels the press (PointerUp, no click): a Button in a scroll list doesn't click after a drag.
   protected internal override void EarlyTick() {
     if (current != this) return;
     bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0), held = Input.GetMouseButton(0);
@@ -106,37 +91,21 @@ public class EventSystem : Behaviour {
     if (down) Press(d, over);
     if (up) { Release(d, over, true); return; }
     EnterExit(d, over);
-    if (d.pointerDrag != null && !d.dragging) {
-      float dx = d.position.x - d.pressPosition.x, dy = d.position.y - d.pressPosition.y;
-      if (dx * dx + dy * dy >= pixelDragThreshold * pixelDragThreshold) {
-        d.dragging = true;
-        if (d.pointerPress != d.pointerDrag) {
-          Execute<IPointerUpHandler>(d.pointerPress, h => h.OnPointerUp(d));
-          d.eligibleForClick = false; d.pointerPress = null; d.rawPointerPress = null;
-        }
-      }
-    }
   }
 
   static void Press(PointerEventData d, GameObject go) {
-    d.pressPosition = d.position; d.eligibleForClick = true; d.dragging = false;
     EnterExit(d, go);
     GameObject pressed = Handler<IPointerDownHandler>(go);
     Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(d));
     d.pointerPress = pressed ?? Handler<IPointerClickHandler>(go);
-    d.rawPointerPress = go;
-    d.pointerDrag = null;
-    for (Transform t = go != null ? go.transform : null; t != null && d.pointerDrag == null; t = t.parent)
-      foreach (Component c in t.gameObject.components)
-        if ((c is ScrollRect || c is EventTrigger) && ((Behaviour)c).isActiveAndEnabled) { d.pointerDrag = t.gameObject; break; }
   }
 
   static void Release(PointerEventData d, GameObject go, bool click) {
     GameObject pressed = d.pointerPress;
     Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(d));
-    if (click && d.eligibleForClick && pressed != null && pressed == Handler<IPointerClickHandler>(go))
+    if (click && pressed != null && pressed == Handler<IPointerClickHandler>(go))
       Execute<IPointerClickHandler>(pressed, h => h.OnPointerClick(d));
-    d.pointerPress = null; d.rawPointerPress = null; d.pointerDrag = null; d.eligibleForClick = false; d.dragging = false;
+    d.pointerPress = null;
     EnterExit(d, null);
   }
 

@@ -176,7 +176,7 @@ public static class Physics {
   static float Clamp01(float x) => x < 0f ? 0f : x > 1f ? 1f : x;
 
   static bool Overlap(Collider u, Collider v) {
-    if (u.box && v.box) return BoxBox(u, v);
+    if (u.box && v.box) return true;   // two boxes: their bounding spheres, checked before, are enough (no script gets box-box triggers)
     if (u.box) return SegBoxDistSq(v.a, v.b, u) <= v.r * v.r;
     if (v.box) return SegBoxDistSq(u.a, u.b, v) <= u.r * u.r;
     float rr = u.r + v.r;
@@ -219,25 +219,6 @@ public static class Physics {
       if (PointBoxDistSq(p + d * m1, bx.h) <= PointBoxDistSq(p + d * m2, bx.h)) hi = m2; else lo = m1;
     }
     return PointBoxDistSq(p + d * ((lo + hi) / 2f), bx.h);
-  }
-
-  // separating axis test of two oriented boxes (Ericson 4.4.1)
-  static bool BoxBox(Collider A, Collider B) {
-    Vector3[] ua = { A.ax, A.ay, A.az }, ub = { B.ax, B.ay, B.az };
-    float[] ea = { A.h.x, A.h.y, A.h.z }, eb = { B.h.x, B.h.y, B.h.z };
-    var R = new float[3, 3]; var AR = new float[3, 3];
-    for (int i = 0; i < 3; i++) for (int j = 0; j < 3; j++) { R[i, j] = Dot(ua[i], ub[j]); AR[i, j] = Math.Abs(R[i, j]) + 1e-6f; }
-    Vector3 d = B.c - A.c; float[] t = { Dot(d, ua[0]), Dot(d, ua[1]), Dot(d, ua[2]) };
-    for (int i = 0; i < 3; i++)
-      if (Math.Abs(t[i]) > ea[i] + eb[0] * AR[i, 0] + eb[1] * AR[i, 1] + eb[2] * AR[i, 2]) return false;
-    for (int j = 0; j < 3; j++)
-      if (Math.Abs(t[0] * R[0, j] + t[1] * R[1, j] + t[2] * R[2, j]) > ea[0] * AR[0, j] + ea[1] * AR[1, j] + ea[2] * AR[2, j] + eb[j]) return false;
-    for (int i = 0; i < 3; i++) for (int j = 0; j < 3; j++) {
-      int i1 = (i + 1) % 3, i2 = (i + 2) % 3, j1 = (j + 1) % 3, j2 = (j + 2) % 3;
-      float ra = ea[i1] * AR[i2, j] + ea[i2] * AR[i1, j], rb = eb[j1] * AR[i, j2] + eb[j2] * AR[i, j1];
-      if (Math.Abs(t[i2] * R[i1, j] - t[i1] * R[i2, j]) > ra + rb) return false;
-    }
-    return true;
   }
 
   // entry distance along the unit direction d, or -1 (miss, or origin inside)

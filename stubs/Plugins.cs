@@ -28,7 +28,6 @@ public class InterstitialAd {
 namespace TheNextFlow.UnityPlugins {
 public static class MobileNativePopups {
     static readonly Dictionary<string, Action> open = new Dictionary<string, Action>();
-    public static bool IsOpen => open.Count > 0;
 
     public static void OpenAlertDialog(string title, string message, string yes, string no, Action onYes, Action onNo) {
         open.Clear();

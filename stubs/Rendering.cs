@@ -69,7 +69,6 @@ public class AudioClip : Object {}
 
 public class AudioSource : Behaviour {
   public AudioClip clip { get; set; }
-  public float volume { get; set; } = 1f;
   // Unity plays nothing for a disabled/inactive source or a missing clip.
   public void Play() { if (clip != null && isActiveAndEnabled) Engine.Log("[sound] " + clip.name); }
 }

@@ -26,8 +26,6 @@ public abstract class UnityEventBase : IEngineCopy {
     c.info = Find(target.GetType(), c, ArgType) ?? throw new MissingMethodException(target.GetType().Name, methodName);
     persistent.Add(c);
   }
-  public void RemoveAllListeners() => runtime.Clear();   // like Unity: persistent listeners stay
-  private protected void Remove(Delegate d) => runtime.RemoveAll(x => x.Equals(d));
 
   // arg (the event's argument) is passed when a persistent call has no args of its own and its method takes one
   private protected void InvokePersistent(object arg) {
@@ -71,7 +69,6 @@ public abstract class UnityEventBase : IEngineCopy {
 
 public class UnityEvent : UnityEventBase {
   public void AddListener(UnityAction call) => runtime.Add(call);
-  public void RemoveListener(UnityAction call) => Remove(call);
   public void Invoke() {
     InvokePersistent(null);
     foreach (Delegate d in runtime.ToArray()) ((UnityAction)d)();
@@ -81,7 +78,6 @@ public class UnityEvent : UnityEventBase {
 public class UnityEvent<T0> : UnityEventBase {
   private protected override Type ArgType => typeof(T0);
   public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-  public void RemoveListener(UnityAction<T0> call) => Remove(call);
   public void Invoke(T0 arg0) {
     InvokePersistent(arg0);
     foreach (Delegate d in runtime.ToArray()) ((UnityAction<T0>)d)(arg0);
@@ -107,22 +103,13 @@ public class Image : Graphic {
 }
 
 public struct ColorBlock {
-  public Color normalColor { get; set; }
-  public Color highlightedColor { get; set; }
-  public Color pressedColor { get; set; }
   public Color disabledColor { get; set; }
-  public float colorMultiplier { get; set; }
-  public float fadeDuration { get; set; }
-  public static ColorBlock defaultColorBlock => new ColorBlock {
-    normalColor = new Color(1f, 1f, 1f, 1f), highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-    pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-    colorMultiplier = 1f, fadeDuration = 0.1f };
 }
 
 // Pointer handlers only drive Unity's colour transition, which isn't modelled; they are virtual so scripts can forward to them.
 public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler {
   public bool interactable { get; set; } = true;
-  public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+  public ColorBlock colors { get; set; } = new ColorBlock { disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
   public virtual void OnPointerDown(PointerEventData eventData) {}
   public virtual void OnPointerUp(PointerEventData eventData) {}
   public virtual void OnPointerEnter(PointerEventData eventData) {}
