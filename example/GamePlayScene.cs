@@ -243,7 +243,7 @@ public static class GamePlayScene {
             for (int i = 0; i < buttons.Length; i++) Kit.Button(buttons[i].button, p, CX, CY + 150 - 150 * i, 240, 120, gc, buttons[i].method);
             p.gameObject.SetActive(false);
         }
-        Panel("Pause", ("BtnResume", "ResumeBtnClick"), ("BtnRetry", "RetryBtnClick"), ("BtnHome", "GoHomeBtnClick"));
+        Panel("Pause", ("BtnResume", "ResumeBtnClick"), ("BtnHome", "GoHomeBtnClick"));
         Panel("GameOver", ("BtnRetry", "RetryBtnClick"), ("BtnHome", "GoHomeBtnClick"));
         Panel("GameClear", ("BtnNext", "NextBtnClick"), ("BtnRetry", "RetryBtnClick"), ("BtnHome", "GoHomeBtnClick"));
 

@@ -873,8 +873,8 @@ public class GameController : MonoBehaviour {
 		if(canvasCtrl != null){
 			canvasCtrl.ShowFade();
 		}
-		// Raised before the reload, so the next scene reads the new level in Start.
-		GlobalInfo.mapLv++;
+		// Raised before the reload, so the next scene reads the new level in Start; the last level plays again.
+		if(GlobalInfo.mapLv < GlobalInfo.maxPlanetLevel) GlobalInfo.mapLv++;
 		isGoHome = false;
 		fades = 0;
 		isFadeIn = false;

@@ -219,22 +219,25 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job7_CatchingTheFoxClearsTheStageAndNextLoadsTheNextLevel()
+    public void Job7_CatchingTheFoxClearsTheStageAndNextLoadsTheNextLevelOrReplaysTheLast()
     {
-        Play(1, 3);
-        int seeds = GlobalInfo.seed1Point;
-        GameObject fox = Clones("Fox")[0];
-        GoTo(fox.transform.position);
-        Wait(0.1f);
-        Assert.True(Sound("FoxTouch") && fox == null && GlobalInfo.nowPlayState == 5 && In(gc.cameraTransform.gameObject, "PlayEndCamera"));
-        Assert.True(Until(() => Clones("Firework").Count > 0, 3));
-        Assert.Equal((seeds + 3, seeds + 3, 3, "GameClear"), (GlobalInfo.seed1Point, PlayerPrefs.GetInt("Seed1Point"), PlayerPrefs.GetInt("StageCurrentLv1"), pc.playerAnimation.clip.name));
-        Assert.False(Shown("GameClear"));
-        Assert.True(Until(() => GlobalInfo.nowPlayState == 7, 4));
-        Assert.True(log.Contains("[ad] interstitial shown") && Shown("BtnNext") && !Shown("BtnJump"));
-        log.Clear();
-        Do("click BtnNext", "wait 1.2");
-        Assert.Equal(("[scene] GamePlay", 4, "Lv.04"), (log.Single(l => l.StartsWith("[scene]")), GlobalInfo.mapLv, Txt("LvText")));
+        foreach (int lv in new[] { 3, 10 })
+        {
+            Play(1, lv);
+            int seeds = GlobalInfo.seed1Point;
+            GameObject fox = Clones("Fox")[0];
+            GoTo(fox.transform.position);
+            Wait(0.1f);
+            Assert.True(Sound("FoxTouch") && fox == null && GlobalInfo.nowPlayState == 5 && In(gc.cameraTransform.gameObject, "PlayEndCamera"));
+            Assert.True(Until(() => Clones("Firework").Count > 0, 3));
+            if (lv == 3) Assert.Equal((seeds + 3, seeds + 3, 3, "GameClear"), (GlobalInfo.seed1Point, PlayerPrefs.GetInt("Seed1Point"), PlayerPrefs.GetInt("StageCurrentLv1"), pc.playerAnimation.clip.name));
+            Assert.False(Shown("GameClear"));
+            Assert.True(Until(() => GlobalInfo.nowPlayState == 7, 4));
+            Assert.True(log.Contains("[ad] interstitial shown") && Shown("BtnNext") && !Shown("BtnJump"));
+            log.Clear();
+            Do("click BtnNext", "wait 1.2");
+            Assert.Equal(("[scene] GamePlay", lv == 3 ? 4 : 10, lv == 3 ? "Lv.04" : "Lv.10"), (log.Single(l => l.StartsWith("[scene]")), GlobalInfo.mapLv, Txt("LvText")));
+        }
     }
 
     [Fact]
