@@ -61,15 +61,17 @@ public class CanvasController : MonoBehaviour {
                 GlobalInfo.tutorialStep == 6 ||
                 GlobalInfo.tutorialStep == 7) {
                 // GameObject.Find only sees active objects. If the buttons are hidden, the method
-                // leaves isTutorialOn false.
+                // drops the new finger and leaves isTutorialOn false.
                 GameObject leftBtnObj = GameObject.Find("LeftBtns");
                 if(leftBtnObj == null) {
+                    Destroy(tutorialFingerObj);
                     return;
                 }
                 vec = leftBtnObj.transform.localPosition;
             } else if(GlobalInfo.tutorialStep == 8) { 
                 GameObject jumpBtnObj = GameObject.Find("BtnJump");
                 if (jumpBtnObj == null) {
+                    Destroy(tutorialFingerObj);
                     return;
                 }
                 vec = jumpBtnObj.transform.localPosition;

@@ -132,6 +132,10 @@ public class FoxJump : StateMachineBehaviour {
         else if (GlobalInfo.mapID == 2)
         {
             findDestination(moveVector);
+            if (moveVector == Vector3.zero)
+            {
+                return;
+            }
             if (!isLeft)
             {
                 minMoveAngle = -minMoveAngle;

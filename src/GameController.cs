@@ -641,7 +641,8 @@ public class GameController : MonoBehaviour {
 					}else if(GlobalInfo.mapID == 3){
 						forwardV = Vector3.up;
 					}
-					for(int j=0; j<(int)UnityEngine.Random.Range(2f,9f); j++){
+					int rowLength = (int)UnityEngine.Random.Range(2f,9f);
+					for(int j=0; j<rowLength; j++){
 						tmpObj = Instantiate(gameObj, randomPosition, Quaternion.FromToRotation(Vector3.up, randomPosition));
 						// Each extra star steps 6° further around the sphere. Every position is
 						// recorded so later objects keep their distance from the whole row.

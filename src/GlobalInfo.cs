@@ -224,10 +224,11 @@ public class GlobalInfo
     public static void SetStageCurrentLv()
     {
         // The stored record only rises: mapLv is saved only when it beats the value loaded by
-        // GetStageCurrentLv, which must run first.
+        // GetStageCurrentLv, which must run first, and the loaded value follows the save.
         if (stageCurrentLv[mapID] >= mapLv)
             return;
 
+        stageCurrentLv[mapID] = mapLv;
         PlayerPrefs.SetInt("StageCurrentLv" + mapID, mapLv);
         PlayerPrefs.Save();
     }

@@ -135,28 +135,37 @@ public class MainCanvasCtrl : MonoBehaviour {
                     Vector3 tmpV3 = GlobalInfo.mainCtrl.tutorialFingerPos[GlobalInfo.tutorialStep];
 
                     // For these steps the stored position is replaced by an offset from a shop
-                    // button found by name; if that button is not in the scene the method returns
-                    // early, leaving the finger at its new default spot and isTutorialOn false, so
-                    // the next call creates another finger.
+                    // button found by name; if that button is not in the scene the method drops the
+                    // new finger and returns early, leaving isTutorialOn false, so the next call
+                    // tries again.
                     if (GlobalInfo.tutorialStep == 11)
                     {
                         GameObject tmpObj = GameObject.Find("BtnRoseShop");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(-50, 100, 0);
                     }
                     else if (GlobalInfo.tutorialStep == 16)
                     {
                         GameObject tmpObj = GameObject.Find("BtnPlanetShop");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(-50, 100, 0);
                     }
                     else if (GlobalInfo.tutorialStep == 21)
                     {
                         GameObject tmpObj = GameObject.Find("BtnCharShop");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(-50, 100, 0);
                     }
                     tutorialFingerObj.transform.position = tmpV3;
@@ -191,7 +200,10 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         GameObject tmpObj = GameObject.Find("BtnDone");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(-20, 80, 0);
                         tutorialFingerObj.transform.position = tmpV3;
 
@@ -230,7 +242,10 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         GameObject tmpObj = GameObject.Find("BtnDone");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(-20, 80, 0);
                         tutorialFingerObj.transform.position = tmpV3;
 
@@ -274,19 +289,28 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         GameObject tmpObj = GameObject.Find("GardenBtn01");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(70, -10, 0);
                     } else if (GlobalInfo.tutorialStep == 13)
                     {
                         GameObject tmpObj = GameObject.Find("Seed1");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(15, 40, 0);
                     } else if (GlobalInfo.tutorialStep == 15)
                     {
                         GameObject tmpObj = GameObject.Find("BtnDone");
                         if (tmpObj == null)
+                        {
+                            Destroy(tutorialFingerObj);
                             return;
+                        }
                         tmpV3 = tmpObj.transform.position + new Vector3(0, 40, 0);
                     }
 

@@ -138,8 +138,9 @@ public class ShopBtnCtrl : MonoBehaviour
 
     private void scrollSizeUpdate()
     {
-        // grand parent Rect set
-        float size = parentRectTransform.sizeDelta.y;
+        // grand parent Rect set, with this panel's height for the new nowSizePI, which Update sets
+        // on the panel only after this call
+        float size = Mathf.Sin(nowSizePI) * upSize + baseSize;
         foreach (ShopBtnCtrl item in childList)
         {
             size += item.parentRectTransform.sizeDelta.y;

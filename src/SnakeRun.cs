@@ -36,9 +36,9 @@ public class SnakeRun : StateMachineBehaviour {
         Move.TurnMove(snakeMover.transform, 0, 10, moveVector);
 
         // Angle still left between facing and player after the rough turn. It is negated when the
-        // player has positive local x.
+        // player has negative local x, as in OnStateUpdate.
         float angle = Vector3.Angle(snakeMover.transform.forward, snakeMover.playerTransform.position - snakeMover.transform.position);
-        if(snakeMover.transform.InverseTransformPoint(snakeMover.playerTransform.position).x > 0)
+        if(snakeMover.transform.InverseTransformPoint(snakeMover.playerTransform.position).x < 0)
         {
             angle = -angle;
         }

@@ -147,6 +147,11 @@ public class RuleTests : FreshGame
         }
         Assert.Equal(new[] { 5, 5, 6 }, new[] { Clear(5), Clear(3), Clear(6) });
         Assert.Equal(new[] { 0, 0, 6, 0 }, GlobalInfo.stageCurrentLv);
+        GlobalInfo.mapLv = 8;                                         // two clears with no reload between them
+        GlobalInfo.SetStageCurrentLv();
+        GlobalInfo.mapLv = 7;
+        GlobalInfo.SetStageCurrentLv();
+        Assert.Equal((8, 8), (GlobalInfo.stageCurrentLv[2], PlayerPrefs.GetInt("StageCurrentLv2", 0)));
     }
 
     [Fact]
@@ -204,7 +209,11 @@ public class RuleTests : FreshGame
         rose.plantTime -= 5990;
         Assert.Equal(1, rose.GetRose());
         rose.plantTime -= 10;
-        Assert.Equal(3, rose.GetRose());                              // grown: the code gives 3 (golden) at once, never 2
+        Assert.Equal(2, rose.GetRose());                              // grown, for the golden window of 128
+        rose.plantTime -= 120;
+        Assert.Equal(2, rose.GetRose());
+        rose.plantTime -= 8;
+        Assert.Equal(3, rose.GetRose());                              // golden once the window has passed
         GlobalInfo.SetRosePlanetInfo(1, 1, rose);
         var loaded = new Rose();
         GlobalInfo.GetRosePlanetInfo(1, 1, loaded);

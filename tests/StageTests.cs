@@ -409,6 +409,10 @@ public class StageTests : FreshGame
         Vector3 p = fox.transform.position;                                   // by cover (short by chord versus arc)
         Assert.True(Vector3.Distance(Nearest("CutTree", p).transform.position, p) < 0.25f * Vector3.Distance(p, start));
         Assert.True(Vector3.Distance(p, from) > 10 && In(fox, "FoxJump"));
+        foreach (GameObject cover in Clones("CutTree").Concat(Clones("Leaf"))) UnityEngine.Object.Destroy(cover);
+        Quaternion facing = fox.transform.rotation;                           // no cover left: it stays as it landed
+        Assert.False(Until(() => fox.transform.rotation != facing || clip.isPlaying, 6));
+        Assert.True(In(fox, "FoxJump") && fox.transform.position == p);
     }
 
     [Theory]
