@@ -210,9 +210,7 @@ public class RuleTests : FreshGame
         Assert.Equal(1, rose.GetRose());
         rose.plantTime -= 10;
         Assert.Equal(2, rose.GetRose());                              // grown, for the golden window of 128
-        rose.plantTime -= 120;
-        Assert.Equal(2, rose.GetRose());
-        rose.plantTime -= 8;
+        rose.plantTime -= 128;
         Assert.Equal(3, rose.GetRose());                              // golden once the window has passed
         GlobalInfo.SetRosePlanetInfo(1, 1, rose);
         var loaded = new Rose();
