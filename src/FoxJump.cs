@@ -62,7 +62,7 @@ public class FoxJump : StateMachineBehaviour {
     override	public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)	
 	{
         // In any state other than play or countdown, the wait and the motion both freeze.
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING && GlobalInfo.nowPlayState != GlobalInfo.PLAY_COUNT_DOWN)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING && GlobalInfo.nowPlayState != PlayState.INTRO_COUNTDOWN)
         {
             return;
         }

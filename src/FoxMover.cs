@@ -33,9 +33,9 @@ public class FoxMover : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        // The fox only reacts in play states 2 and 3.
-        if (GlobalInfo.nowPlayState != 3 &&
-            GlobalInfo.nowPlayState != 2) {
+        // The fox only reacts during the countdown and play.
+        if (GlobalInfo.nowPlayState != PlayState.PLAYING &&
+            GlobalInfo.nowPlayState != PlayState.INTRO_COUNTDOWN) {
             return;
         }
 

@@ -64,7 +64,7 @@ public class FoxStop : StateMachineBehaviour {
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // The countdown is frozen outside play and countdown states.
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING && GlobalInfo.nowPlayState != GlobalInfo.PLAY_COUNT_DOWN)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING && GlobalInfo.nowPlayState != PlayState.INTRO_COUNTDOWN)
         {
             return;
         }

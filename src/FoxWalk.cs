@@ -66,7 +66,7 @@ public class FoxWalk : StateMachineBehaviour {
     //残り時間を減らす
     override	public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)	
 	{
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING && GlobalInfo.nowPlayState != GlobalInfo.PLAY_COUNT_DOWN)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING && GlobalInfo.nowPlayState != PlayState.INTRO_COUNTDOWN)
 		{
 			return;
 		}

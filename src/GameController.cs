@@ -86,7 +86,7 @@ public class GameController : MonoBehaviour {
 		randomPositionList = new List<Vector3>();
 		currentFireList = new List<GameObject>();
 
-		GlobalInfo.nowPlayState = 1;
+		GlobalInfo.nowPlayState = PlayState.INTRO_FLY;
 
 		isFadeIn = true;
 		fades = 1.0f;
@@ -178,7 +178,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void Update(){
-		if(Input.GetKeyDown(KeyCode.Escape) && GlobalInfo.nowPlayState == 3){
+		if(Input.GetKeyDown(KeyCode.Escape) && GlobalInfo.nowPlayState == PlayState.PLAYING){
 			PauseBtnClick ();
 			return;
 		}
@@ -210,8 +210,8 @@ public class GameController : MonoBehaviour {
 			fadeImg.color = new Color (0, 0, 0, fades);
 		}
 
-		// State 4 is pause. Fading still runs above this point, but nothing below does.
-		if(GlobalInfo.nowPlayState == 4){
+		// Fading still runs above this point, but nothing below does.
+		if(GlobalInfo.nowPlayState == PlayState.PAUSE){
 			return;
 		}
 
@@ -223,8 +223,8 @@ public class GameController : MonoBehaviour {
 			Instantiate(shootingStarObj, originPosition, Quaternion.Euler(0,0,UnityEngine.Random.Range(5f,20f)));
 		}
 
-		// Only state 3 counts down, spawns icons and reads input.
-		if(GlobalInfo.nowPlayState != 3){
+		// Only PLAYING counts down, spawns icons and reads input.
+		if(GlobalInfo.nowPlayState != PlayState.PLAYING){
 			return;
 		}
 
@@ -232,7 +232,7 @@ public class GameController : MonoBehaviour {
 
 		GlobalInfo.timeCount -= Time.deltaTime;
 		if(GlobalInfo.timeCount <= 0){
-			// GameOver sets the time to 0 and state 6, so this branch runs only once.
+			// GameOver sets the time to 0 and the state to GAMEOVER, so this branch runs only once.
 			GameOver();
 			return;//timeover
 		}
@@ -273,7 +273,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void ProcTouch(){
-		if(GlobalInfo.nowPlayState == 7 || GlobalInfo.nowPlayState ==5 || GlobalInfo.nowPlayState ==6 || GlobalInfo.nowPlayState == 2 || GlobalInfo.nowPlayState == 1) return;
+		if(GlobalInfo.nowPlayState == PlayState.END || GlobalInfo.nowPlayState ==PlayState.ENDING_ANIM || GlobalInfo.nowPlayState ==PlayState.GAMEOVER || GlobalInfo.nowPlayState == PlayState.INTRO_COUNTDOWN || GlobalInfo.nowPlayState == PlayState.INTRO_FLY) return;
 
 		if(Input.GetMouseButton(0)){
 			Vector3 mousePosition = Input.mousePosition;
@@ -346,7 +346,7 @@ public class GameController : MonoBehaviour {
 		playerCtrl.isRightBtnPushed = false;
 		playerCtrl.isRunBtnPushed = false;
 		playerCtrl.SetGameoverAnim();
-		GlobalInfo.nowPlayState = 6;
+		GlobalInfo.nowPlayState = PlayState.GAMEOVER;
 		GlobalInfo.timeCount = 0;
 		OutTimeCount();
 
@@ -360,11 +360,11 @@ public class GameController : MonoBehaviour {
 
 	void OnApplicationFocus(bool hasFocus){
 		if(hasFocus){
-			if(GlobalInfo.nowPlayState == 4){
+			if(GlobalInfo.nowPlayState == PlayState.PAUSE){
 				ResumeBtnClick ();
 			}
 		}else{
-			if(GlobalInfo.nowPlayState == 3){
+			if(GlobalInfo.nowPlayState == PlayState.PLAYING){
 				PauseBtnClick ();
 			}
 		}
@@ -372,11 +372,11 @@ public class GameController : MonoBehaviour {
 
 	void OnApplicationPause(bool pauseStatus){
 		if(!pauseStatus){
-			if(GlobalInfo.nowPlayState == 4){
+			if(GlobalInfo.nowPlayState == PlayState.PAUSE){
 				ResumeBtnClick ();
 			}
 		}else{
-			if(GlobalInfo.nowPlayState == 3){
+			if(GlobalInfo.nowPlayState == PlayState.PLAYING){
 				PauseBtnClick ();
 			}
 		}
@@ -428,7 +428,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		// Set only after the clear animation and the ad, so the clear screen appears last.
-		GlobalInfo.nowPlayState = 7;
+		GlobalInfo.nowPlayState = PlayState.END;
 		canvasCtrl.ShowGameClearObjs();
 	}
 
@@ -833,9 +833,9 @@ public class GameController : MonoBehaviour {
 	public void PauseBtnClick(){ 
 		// Pausing is possible only while playing. A time scale of 0 stops the countdown, which
 		// uses deltaTime.
-		if(GlobalInfo.nowPlayState != 3) return;
+		if(GlobalInfo.nowPlayState != PlayState.PLAYING) return;
 		Time.timeScale = 0;
-		GlobalInfo.nowPlayState = 4;
+		GlobalInfo.nowPlayState = PlayState.PAUSE;
 		if(canvasCtrl != null){
 			canvasCtrl.ShowPauseObjs();
 		}
@@ -843,7 +843,7 @@ public class GameController : MonoBehaviour {
 
 	public void ResumeBtnClick(){ 
 		Time.timeScale = 1;
-		GlobalInfo.nowPlayState = 3;
+		GlobalInfo.nowPlayState = PlayState.PLAYING;
 		if(canvasCtrl != null){
 			canvasCtrl.ShowPlayingObjs(GlobalInfo.mapID);
 		}

@@ -3,8 +3,7 @@ using UnityEngine.UI;
 
 public class GlobalInfo
 {
-    public static int nowPlayState = 0;    // 0 els, 1 plat, 2 clear, 3 open
-    public static int PLAY_COUNT_DOWN_READY = PlayState.INTRO_FLY, PLAY_COUNT_DOWN = PlayState.INTRO_COUNTDOWN, PLAY_PLAYING = PlayState.PLAYING, PLAY_STOP = PlayState.ENDING_ANIM;
+    public static int nowPlayState = PlayState.NONE;    // one of PlayState's values
     public static int mapID = 1;           // 행성 ID
     public static int mapLv = 1;           // 행성 레벨
     //게임 레벨의 총 갯수

@@ -22,7 +22,7 @@ public class LeafRotate : MonoBehaviour
 
     void Update()
     {
-        if(GlobalInfo.nowPlayState == 4){
+        if(GlobalInfo.nowPlayState == PlayState.PAUSE){
             return;
         }
         // Leaves farther from the player than half the ground size stay frozen, which limits work

@@ -19,7 +19,7 @@ public class PlayBeginCamera : StateMachineBehaviour
         canvasController.HideAll();
 
         //カウントダウン再生準備状態
-        GlobalInfo.nowPlayState = GlobalInfo.PLAY_COUNT_DOWN_READY;
+        GlobalInfo.nowPlayState = PlayState.INTRO_FLY;
 
 		//Animator遷移値設定
 		animator.SetInteger("PlayerState", -1);

@@ -8,7 +8,7 @@ public class PlayEndCamera : StateMachineBehaviour
 	{
         //全部停止状態に入る
         
-		GlobalInfo.nowPlayState = GlobalInfo.PLAY_STOP;
+		GlobalInfo.nowPlayState = PlayState.ENDING_ANIM;
 	}
 
 	//アニメーションから出る前にPlayControllerに状態を変更する

@@ -3,9 +3,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Drives the player by GlobalInfo.nowPlayState: 1 is the opening flight and landing, 4 does
-/// nothing, 2 only updates surface checks, and 3 is the only state that accepts jumps and pickups.
-/// Touching a fox sets state 5.
+/// Drives the player by GlobalInfo.nowPlayState: INTRO_FLY is the opening flight and landing,
+/// PAUSE does nothing, INTRO_COUNTDOWN only updates surface checks, and PLAYING is the only state
+/// that accepts jumps and pickups. Touching a fox sets ENDING_ANIM.
 /// </summary>
 public class PlayerController : MonoBehaviour {
 	public GameObject gameControllerObj;
@@ -166,7 +166,7 @@ public class PlayerController : MonoBehaviour {
 
 	// Update --------------------------------------------
 	void Update () {
-		if (GlobalInfo.nowPlayState == 1) {
+		if (GlobalInfo.nowPlayState == PlayState.INTRO_FLY) {
 			if (isBeginFlying){
 				// The landing target sits 2.5 units above the top of the sphere.
 				Vector3 fixVt = new Vector3(0f, (GlobalInfo.groundSize / 2f) + 2.5f, 0);
@@ -197,7 +197,7 @@ public class PlayerController : MonoBehaviour {
 				groundingSpeed -= Time.deltaTime;
 			}
 			return;
-		} else if (GlobalInfo.nowPlayState == 4){
+		} else if (GlobalInfo.nowPlayState == PlayState.PAUSE){
 			return;
 		} else {
 			// The lake flag clears only once isLakeOut is set and the 1 second timer is nearly
@@ -257,8 +257,8 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 
-		// State 2 keeps the surface flags current but never moves the player.
-		if (GlobalInfo.nowPlayState == 2) {
+		// INTRO_COUNTDOWN keeps the surface flags current but never moves the player.
+		if (GlobalInfo.nowPlayState == PlayState.INTRO_COUNTDOWN) {
 			return;
 		}
 		if (isMoveBack) {
@@ -332,8 +332,8 @@ public class PlayerController : MonoBehaviour {
 				transform.localPosition = new Vector3 (0f, 1.5f, 0f);
 				ResetJump ();
 			} else {
-				// The jump button is shown again only in state 3.
-				if (GlobalInfo.nowPlayState == 3){
+				// The jump button is shown again only while PLAYING.
+				if (GlobalInfo.nowPlayState == PlayState.PLAYING){
 					jumpBtnObj.SetActive (true);
 				}
 				transform.localPosition = Vector3.zero;
@@ -420,7 +420,7 @@ public class PlayerController : MonoBehaviour {
 	/// taking about 0.79 s per sweep.
 	/// </summary>
 	public void JumpBtnDown () {
-		if (GlobalInfo.nowPlayState != 3) {
+		if (GlobalInfo.nowPlayState != PlayState.PLAYING) {
 			return;
 		}
 		if (isFrozenState) {
@@ -528,7 +528,7 @@ public class PlayerController : MonoBehaviour {
 		if (GlobalInfo.isTutorialOn && GlobalInfo.tutorialStep == 8) {
 			canvasCtrl.HideTutorial ();
 		}
-		if (GlobalInfo.nowPlayState != 3) {
+		if (GlobalInfo.nowPlayState != PlayState.PLAYING) {
 			return;
 		}
 		if (isFrozenState) {
@@ -584,8 +584,8 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	private void OnTriggerEnter (Collider collider) {
-		// Triggers count only in state 3.
-		if (GlobalInfo.nowPlayState != 3) {
+		// Triggers count only while PLAYING.
+		if (GlobalInfo.nowPlayState != PlayState.PLAYING) {
 			return;
 		}
 		switch (collider.tag) {
@@ -595,7 +595,7 @@ public class PlayerController : MonoBehaviour {
 			isRunBtnPushed = false;
 			audioSource.clip = foxTouchAudio;
 			audioSource.Play ();
-			GlobalInfo.nowPlayState = 5;
+			GlobalInfo.nowPlayState = PlayState.ENDING_ANIM;
 			Animator catRunAction = cameraTransform.gameObject.GetComponent<Animator>();
 			catRunAction.SetInteger ("PlayerState", 1);
 			if (collider.gameObject != null){
@@ -730,7 +730,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void OnTriggerExit (Collider collider){
-		if (GlobalInfo.nowPlayState != 3) {
+		if (GlobalInfo.nowPlayState != PlayState.PLAYING) {
 			return;
 		}
 		switch (collider.tag) {

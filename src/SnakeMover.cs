@@ -21,7 +21,7 @@ public class SnakeMover : MonoBehaviour
 
     void Update()
     {
-        if (GlobalInfo.nowPlayState != 3 || GlobalInfo.mapID == 3)
+        if (GlobalInfo.nowPlayState != PlayState.PLAYING || GlobalInfo.mapID == 3)
         {
             return;
         }

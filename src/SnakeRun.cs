@@ -52,7 +52,7 @@ public class SnakeRun : StateMachineBehaviour {
     override	public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)	
 	{
         // Unlike the fox, the snake stays still during the countdown.
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING)
         {
             return;
         }

@@ -52,7 +52,7 @@ public class SnakeStop : StateMachineBehaviour {
     override	public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)	
 	{
         // The timer only runs in play, not during the countdown.
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING)
         {
             return;
         }

@@ -61,7 +61,7 @@ public class SnakeWalk : StateMachineBehaviour
     override	public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)	
 	{
         // The countdown freezes the snake as well as its timer.
-        if(GlobalInfo.nowPlayState != GlobalInfo.PLAY_PLAYING)
+        if(GlobalInfo.nowPlayState != PlayState.PLAYING)
         {
             return;
         }

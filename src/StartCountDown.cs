@@ -21,7 +21,7 @@ public class StartCountDown : StateMachineBehaviour
         // The player goes back to idle before the state becomes countdown.
         pController.SetIdleAnim();
          //プレイカウントダウン状態
-        GlobalInfo.nowPlayState = GlobalInfo.PLAY_COUNT_DOWN;
+        GlobalInfo.nowPlayState = PlayState.INTRO_COUNTDOWN;
 		
     }
     
@@ -58,7 +58,7 @@ public class StartCountDown : StateMachineBehaviour
 		cameraAnimator.SetInteger("PlayerState", 0);
 
         //プレイ中状態に入る
-        GlobalInfo.nowPlayState = GlobalInfo.PLAY_PLAYING;
+        GlobalInfo.nowPlayState = PlayState.PLAYING;
     }
 
 	
