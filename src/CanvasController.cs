@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,8 +12,6 @@ public class CanvasController : MonoBehaviour {
     GameObject tutorialFingerObj;
     Image tutorialCationImg;
     Image tutorialFingerImg;
-
-    static Dictionary<string, int> cd;
 
     public void Start() {
         // A tutorialStep of -1 means there is no tutorial left to show.

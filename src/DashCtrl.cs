@@ -1,10 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class DashCtrl : MonoBehaviour
 {
-    private static Dictionary<string, int> cf;
-
     /// <summary>
     /// Makes obj the selected planet. It hides the previous selection's markers, replaces the title
     /// clone and points the canvas at the new planet.
