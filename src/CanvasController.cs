@@ -10,7 +10,7 @@ public class CanvasController : MonoBehaviour {
     public GameObject tutorialCaptionObj;
 
     GameObject tutorialFingerObj;
-    Image tutorialCationImg;
+    Image tutorialCaptionImg;
     Image tutorialFingerImg;
 
     public void Start() {
@@ -19,7 +19,7 @@ public class CanvasController : MonoBehaviour {
             tutorialObj.SetActive(true);
         }
 
-        tutorialCationImg = tutorialCaptionObj.GetComponent<Image>();
+        tutorialCaptionImg = tutorialCaptionObj.GetComponent<Image>();
     }
 
     public void ShowTutorial() {
@@ -40,7 +40,7 @@ public class CanvasController : MonoBehaviour {
             GlobalInfo.tutorialStep == 8) {
             // tutorialImgs, tutorialFingerObjs and tutorialFingerPos are all indexed by step, so
             // each needs at least 9 entries.
-            tutorialCationImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
+            tutorialCaptionImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
             if (GlobalInfo.tutorialStep == 4) {
                 // The step 4 caption sits lower, at -300, than steps 5 to 8, at -50.
                 tutorialCaptionObj.transform.localPosition = new Vector3(0f, -300f, 0f);

@@ -16,7 +16,7 @@ public class MainCanvasCtrl : MonoBehaviour {
     private int screenMode = 0;
     public GameObject tutorialObj;
     public GameObject tutorialCaptionObj;
-    private Image tutorialCationImg;
+    private Image tutorialCaptionImg;
 
     public Transform roseGardenTr;
     public RoseGardenCtrl roseCtrl1;
@@ -36,7 +36,7 @@ public class MainCanvasCtrl : MonoBehaviour {
         }
             
 
-        tutorialCationImg = tutorialCaptionObj.GetComponent<Image>();
+        tutorialCaptionImg = tutorialCaptionObj.GetComponent<Image>();
 
     }
 	
@@ -119,7 +119,7 @@ public class MainCanvasCtrl : MonoBehaviour {
                     }
                     // tutorialStep indexes tutorialImgs, tutorialFingerObjs and tutorialFingerPos
                     // together, so all three must have an entry for every step.
-                    tutorialCationImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
+                    tutorialCaptionImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
                     if (GlobalInfo.tutorialStep == 9 || GlobalInfo.tutorialStep == 10)
                     {
                         tutorialCaptionObj.transform.localPosition = new Vector3(0, -50, 0);
@@ -189,7 +189,7 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         break;
                     }
-                    tutorialCationImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
+                    tutorialCaptionImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
                     
                     tutorialCaptionObj.SetActive(true);
 
@@ -232,7 +232,7 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         break;
                     }
-                    tutorialCationImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
+                    tutorialCaptionImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
                     
                     tutorialCaptionObj.SetActive(true);
 
@@ -280,7 +280,7 @@ public class MainCanvasCtrl : MonoBehaviour {
                     {
                         break;
                     }
-                    tutorialCationImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
+                    tutorialCaptionImg.sprite = GlobalInfo.tutorialImgs[GlobalInfo.tutorialStep];
 
                     tutorialCaptionObj.SetActive(true);
                     tutorialFingerObj = Instantiate(GlobalInfo.mainCtrl.tutorialFingerObjs[GlobalInfo.tutorialStep], tutorialObj.transform);

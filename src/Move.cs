@@ -17,21 +17,21 @@ public class Move
         {
             jumpPos = 0;
         }
-        float mLaw;
+        float sineAngle;
         // Maps progress 0..100 to a sine angle 0 to pi/2 and back, so the jump rises and falls
         // symmetrically.
         if (jumpPos < 50f)
         {
-            mLaw = (jumpPos / 50f) * 3.1415927f / 2;
+            sineAngle = (jumpPos / 50f) * 3.1415927f / 2;
         }
         else
         {
-            mLaw = ((100 - jumpPos) / 50f) * 3.1415927f / 2;
+            sineAngle = ((100 - jumpPos) / 50f) * 3.1415927f / 2;
         }
         RunMove(transform, center, around, distance);
         // Offsets the child along the surface normal; the mid-jump height at jumpPos 50 gives
         // sin(pi/2), the full jumpHeight.
-        childTransform.position = transform.position + transform.position.normalized * Mathf.Sin(mLaw) * jumpHeight;
+        childTransform.position = transform.position + transform.position.normalized * Mathf.Sin(sineAngle) * jumpHeight;
     }
 
     public static void TurnMove(Transform tf, float minAngle, float maxAngle, Vector3 moveVector)

@@ -596,8 +596,8 @@ public class PlayerController : MonoBehaviour {
 			audioSource.clip = foxTouchAudio;
 			audioSource.Play ();
 			GlobalInfo.nowPlayState = PlayState.ENDING_ANIM;
-			Animator catRunAction = cameraTransform.gameObject.GetComponent<Animator>();
-			catRunAction.SetInteger ("PlayerState", 1);
+			Animator cameraAnimator = cameraTransform.gameObject.GetComponent<Animator>();
+			cameraAnimator.SetInteger ("PlayerState", 1);
 			if (collider.gameObject != null){
 				Destroy (collider.gameObject);
 			}

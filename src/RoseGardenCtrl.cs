@@ -238,8 +238,8 @@ public class RoseGardenCtrl : MonoBehaviour
     // Rose Garden Button Click
     public void RoseGargenBtnClick(int idx)
     {
-        int tmp = roses[idx].GetRose();
-        switch (tmp)
+        int roseStat = roses[idx].GetRose();
+        switch (roseStat)
         {
             case -1:
                 // if star is enough, unlock rose
@@ -428,12 +428,12 @@ public class RoseGardenCtrl : MonoBehaviour
         }
 
         // Component Init
-        Text t = roseTr.GetChild(0).GetComponent<Text>();
-        Image i = roseTr.GetChild(1).GetComponent<Image>();
-        Mask m = roseTr.GetChild(2).GetComponent<Mask>();
-        Image si = roseTr.GetChild(2).GetChild(0).GetComponent<Image>();
-        GameObject sg = roseTr.GetChild(2).gameObject;
-        RectTransform sr = roseTr.GetChild(2).GetComponent<RectTransform>();
+        Text label = roseTr.GetChild(0).GetComponent<Text>();
+        Image roseImage = roseTr.GetChild(1).GetComponent<Image>();
+        Mask mask = roseTr.GetChild(2).GetComponent<Mask>();
+        Image maskImage = roseTr.GetChild(2).GetChild(0).GetComponent<Image>();
+        GameObject maskObj = roseTr.GetChild(2).gameObject;
+        RectTransform maskTr = roseTr.GetChild(2).GetComponent<RectTransform>();
 
         int roseStat = roses[idx].GetRose();
         switch (roseStat)
@@ -442,74 +442,74 @@ public class RoseGardenCtrl : MonoBehaviour
             case -1:
                 roseTr.GetChild(0).GetChild(0).gameObject.SetActive(true);
                 roseTr.GetChild(2).GetChild(0).gameObject.SetActive(false);
-                m.enabled = false;
-                i.sprite = lockSprite;
-                t.text = "   " + GlobalInfo.roseGardenUnlockStar[idx];
-                sg.SetActive(false);
-                i.color = new Color(1f, 1f, 1f);
+                mask.enabled = false;
+                roseImage.sprite = lockSprite;
+                label.text = "   " + GlobalInfo.roseGardenUnlockStar[idx];
+                maskObj.SetActive(false);
+                roseImage.color = new Color(1f, 1f, 1f);
                 return false;
 
             // empty
             case 0:
                 roseTr.GetChild(0).GetChild(0).gameObject.SetActive(false);
                 roseTr.GetChild(2).GetChild(0).gameObject.SetActive(false);
-                m.enabled = false;
-                i.sprite = seedSprite;
-                t.text = string.Empty;
-                sg.SetActive(false);
-                i.color = new Color(1f, 1f, 1f);
+                mask.enabled = false;
+                roseImage.sprite = seedSprite;
+                label.text = string.Empty;
+                maskObj.SetActive(false);
+                roseImage.color = new Color(1f, 1f, 1f);
                 return false;
 
             // growing rose
             case 1:
                 roseTr.GetChild(0).GetChild(0).gameObject.SetActive(false);
                 roseTr.GetChild(2).GetChild(0).gameObject.SetActive(true);
-                m.enabled = true;
-                i.sprite = roseSprite;
-                sg.SetActive(true);
-                si.color = GetColorByRosetype(roses[idx].roseType, true);
-                i.color = GetColorByRosetype(roses[idx].roseType, false);
+                mask.enabled = true;
+                roseImage.sprite = roseSprite;
+                maskObj.SetActive(true);
+                maskImage.color = GetColorByRosetype(roses[idx].roseType, true);
+                roseImage.color = GetColorByRosetype(roses[idx].roseType, false);
 
-                int rt = roses[idx].GetRemainingTime(sr);
+                int rt = roses[idx].GetRemainingTime(maskTr);
 
                 // rt is in tenths of a second, 600 per minute and 10 per second; for example 1234
                 // shows 02:03.
                 int rm = rt / 600;
                 int rs = (rt % 600) / 10;
-                t.text = rm.ToString("00") + ":" + rs.ToString("00");
+                label.text = rm.ToString("00") + ":" + rs.ToString("00");
                 return false;
 
             // grown
             case 2:
                 roseTr.GetChild(0).GetChild(0).gameObject.SetActive(false);
                 roseTr.GetChild(2).GetChild(0).gameObject.SetActive(true);
-                m.enabled = true;
-                i.sprite = roseSprite;
-                sg.SetActive(true);
-                si.color = GetColorByRosetype(roses[idx].roseType, true);
-                i.color = GetColorByRosetype(roses[idx].roseType, false);
+                mask.enabled = true;
+                roseImage.sprite = roseSprite;
+                maskObj.SetActive(true);
+                maskImage.color = GetColorByRosetype(roses[idx].roseType, true);
+                roseImage.color = GetColorByRosetype(roses[idx].roseType, false);
 
-                rt = roses[idx].GetRemainingTimeWithGoldenTime(sr);
+                rt = roses[idx].GetRemainingTimeWithGoldenTime(maskTr);
 
                 rm = rt / 600;
                 rs = (rt % 600) / 10;
-                t.text = rm.ToString("00") + ":" + rs.ToString("00");
+                label.text = rm.ToString("00") + ":" + rs.ToString("00");
                 return true;
 
             // grown golden
             case 3:
                 roseTr.GetChild(0).GetChild(0).gameObject.SetActive(false);
                 roseTr.GetChild(2).GetChild(0).gameObject.SetActive(true);
-                m.enabled = true;
-                i.sprite = roseSprite;
-                sg.SetActive(false);
-                i.color = GetColorByRosetype(roses[idx].roseType, false);
+                mask.enabled = true;
+                roseImage.sprite = roseSprite;
+                maskObj.SetActive(false);
+                roseImage.color = GetColorByRosetype(roses[idx].roseType, false);
 
                 if(Application.systemLanguage == SystemLanguage.Korean) {
-                    t.text = "완료";
+                    label.text = "완료";
                 }
                 else {
-                    t.text = "Done";
+                    label.text = "Done";
                 }
 
                 return true;
@@ -585,7 +585,7 @@ public class RoseGardenCtrl : MonoBehaviour
             return;
         }
 
-        int t = 0;
+        int childIdx = 0;
 
         // scale = 0f to 1f
         // min = 0, max = 4
@@ -606,20 +606,20 @@ public class RoseGardenCtrl : MonoBehaviour
         {
             // sizeIdx value between indexNum and indexNum + 4
             case 1:
-                t = 5 + size;
+                childIdx = 5 + size;
                 break;
             case 2:
-                t = 10 + size;
+                childIdx = 10 + size;
                 break;
             case 3:
-                t = 0 + size;
+                childIdx = 0 + size;
                 break;
         }
 
         // Active specific rose, and Rose OFF!
         for (int i = 0; i < roseObjs[randRosePosIdx[idx]].transform.childCount; i++)
         {
-            if (t != i)
+            if (childIdx != i)
             {
                 roseObjs[randRosePosIdx[idx]].transform.GetChild(i).gameObject.SetActive(false);
             }

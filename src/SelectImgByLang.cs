@@ -11,13 +11,13 @@ public class SelectImgByLang : MonoBehaviour
     {
         // Needs an Image on the same object. Any language other than Korean gets the default
         // sprite.
-        Image i = GetComponent<Image>();
+        Image image = GetComponent<Image>();
 
         if(Application.systemLanguage == SystemLanguage.Korean) {
-            i.sprite = korImg;
+            image.sprite = korImg;
         }
         else {
-            i.sprite = defaultImg;
+            image.sprite = defaultImg;
         }
 	}
 }
