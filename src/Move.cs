@@ -22,11 +22,11 @@ public class Move
         // symmetrically.
         if (jumpPos < 50f)
         {
-            sineAngle = (jumpPos / 50f) * 3.1415927f / 2;
+            sineAngle = (jumpPos / 50f) * Mathf.PI / 2;
         }
         else
         {
-            sineAngle = ((100 - jumpPos) / 50f) * 3.1415927f / 2;
+            sineAngle = ((100 - jumpPos) / 50f) * Mathf.PI / 2;
         }
         RunMove(transform, center, around, distance);
         // Offsets the child along the surface normal; the mid-jump height at jumpPos 50 gives
