@@ -92,7 +92,7 @@ public class PlayerController : MonoBehaviour {
 	void Start () {
 		gameController = gameControllerObj.GetComponent<GameController> ();
 		audioSource = GetComponent<AudioSource> ();
-		canvasCtrl = (GameObject.Find ("Canvas")).GetComponent<CanvasController> ();
+		canvasCtrl = GameObject.Find ("Canvas").GetComponent<CanvasController> ();
 		playerAnimation.clip = playerAnim.flying;
 		playerAnimation.Play();
 		// Must run before the scaling below, because it overwrites playerSpeed with the
@@ -546,7 +546,7 @@ public class PlayerController : MonoBehaviour {
 			fixJumpHeight = jumpHeight * realJumpPower;
 			// jumpPosition counts down from 100 in DoJump, and the jump ends below zero.
 			jumpPosition = 100f;
-			Transform endPoint = jumpArrow.Find ("ArrowEndPoint").transform;
+			Transform endPoint = jumpArrow.Find ("ArrowEndPoint");
 			// The destination marker sits on the surface along the arrow tip direction, at radius
 			// (groundSize+1)/2. ResetJump destroys it.
 			jumpDestObj = Instantiate (jumpDestPtr, endPoint.position.normalized * (GlobalInfo.groundSize + 1) / 2, Quaternion.FromToRotation(Vector3.back, endPoint.position));

@@ -86,7 +86,7 @@ public class Rose
         {
             // The mask height shrinks with the remaining time; with 600 required and 150 left the
             // height is 56 * 0.25 = 14.
-            maskTr.sizeDelta = new Vector2(rectYSize, rectYSize * ((float)ret / (float)GlobalInfo.requiredTime[roseType]));
+            maskTr.sizeDelta = new Vector2(rectYSize, rectYSize * ((float)ret / GlobalInfo.requiredTime[roseType]));
         }
 
         return ret;
@@ -96,7 +96,7 @@ public class Rose
     {
         int t = GetTime() - plantTime - GlobalInfo.requiredTime[roseType];
         int ret = goldenTime - t;
-        maskTr.sizeDelta = new Vector2(rectYSize, rectYSize * ((float)ret / (float)goldenTime));
+        maskTr.sizeDelta = new Vector2(rectYSize, rectYSize * ((float)ret / goldenTime));
 
         return ret;
     }

@@ -384,7 +384,7 @@ public class RoseGardenCtrl : MonoBehaviour
                     int r = roses[i].GetRemainingTime(null);
                     // Scale grows from 0.3 at planting to 1.0 when ripe; halfway through it is
                     // 0.65.
-                    SetRoseState(true, i, roses[i].roseType, roseStat, 0.3f + (1f - ((float)r / (float)roses[i].GetRequiredTime())) * 0.7f);
+                    SetRoseState(true, i, roses[i].roseType, roseStat, 0.3f + (1f - ((float)r / roses[i].GetRequiredTime())) * 0.7f);
                     break;
 
                 // grown
@@ -551,11 +551,11 @@ public class RoseGardenCtrl : MonoBehaviour
         Vector3 posFromBase = Quaternion.Euler(-175, -40, -175) * GlobalInfo.rosePosArr[idx].normalized * 7.5f;
 
         // Rose Instantiate
-        roseObjs[idx] = (GameObject)Instantiate(roseObj, transform.position + posFromBase, Quaternion.FromToRotation(Vector3.up, posFromBase), roseGardenItems);
+        roseObjs[idx] = Instantiate(roseObj, transform.position + posFromBase, Quaternion.FromToRotation(Vector3.up, posFromBase), roseGardenItems);
         roseObjs[idx].SetActive(false);
 
         // Canvas Buttons Instantiate
-        roseCanvasObjs[idx] = (GameObject)Instantiate(roseCanvasObj, Vector3.zero, Quaternion.Euler(0, 0, 0), getRoseBtns);
+        roseCanvasObjs[idx] = Instantiate(roseCanvasObj, Vector3.zero, Quaternion.Euler(0, 0, 0), getRoseBtns);
         roseCanvasObjs[idx].SetActive(false);
         roseCanvasObjsImg[idx] = roseCanvasObjs[idx].GetComponent<Image>();
 
