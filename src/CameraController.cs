@@ -8,15 +8,13 @@ public class CameraController : MonoBehaviour {
     /// then ends flying.
     /// </summary>
     void FlyingFinished () {
-        var p = playerControllerObj.GetComponent<PlayerController>();
-
         playerControllerObj.transform.rotation = Quaternion.Euler (0f, 0f, 0f);
         playerControllerObj.transform.position = new Vector3(0f, GlobalInfo.groundSize/2f, 0f);
 
 
-        p.planeObj.SetActive(false);
-        p.isBeginFlying = false;
-        p.isGrounding = false;
-        p.planeAnim["Fly"].speed = 1f;
+        playerControllerObj.planeObj.SetActive(false);
+        playerControllerObj.isBeginFlying = false;
+        playerControllerObj.isGrounding = false;
+        playerControllerObj.planeAnim["Fly"].speed = 1f;
     }
 }

@@ -500,7 +500,7 @@ public class GameController : MonoBehaviour {
 				foxMover.playerTransform = playerTransform;
 				foxMover.moveSpeed = speed;
 			}else if(GlobalInfo.mapID == 2){
-				Vector3 tmpPostion = randomPositionList.ToArray()[0];
+				Vector3 tmpPostion = randomPositionList[0];
 				GameObject ins = Instantiate(gameObj, tmpPostion, Quaternion.FromToRotation(Vector3.up, tmpPostion));
 				ins.transform.RotateAround(Vector3.zero, Vector3.left, -20f);
 				FoxMover foxMover = ins.GetComponent<FoxMover>();
@@ -523,7 +523,7 @@ public class GameController : MonoBehaviour {
 					do{
 						rNum = UnityEngine.Random.Range(1,randomPositionList.Count);
 					}while(isVolcano[rNum]);
-					randomPosition = randomPositionList.ToArray()[rNum];
+					randomPosition = randomPositionList[rNum];
 					isVolcano[rNum] = true;
 				}else{
 					int tryCnt = 0;

@@ -364,7 +364,6 @@ public class MainController : MonoBehaviour
             float angleAmount = Vector3.Angle(planeObj.transform.position, playerDefaultPos);
             if (angleAmount < 45f)
             {
-                MainPlayerCtrl mainPlayerCtrl = playerObj.GetComponent<MainPlayerCtrl>();
                 mainPlayerCtrl.goToCamera = true;
                 isGoToCamera = true;
             }
@@ -610,7 +609,6 @@ public class MainController : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 200f))
         {
-            Animator anim = transform.gameObject.GetComponent<Animator>();
             bool isZoomIn = anim.GetBool("isZoomIn");
 
             // Planet taps are ignored while the camera Animator's isZoomIn flag is set.
@@ -910,7 +908,6 @@ public class MainController : MonoBehaviour
         planeObj.SetActive(true);
         canvasCtrl.HideAll();
 
-        MainPlayerCtrl mainPlayerCtrl = playerObj.GetComponent<MainPlayerCtrl>();
         mainPlayerCtrl.playerSpeed = 40f;
         isOnPlane = true;
 
@@ -1152,7 +1149,6 @@ public class MainController : MonoBehaviour
 
         GlobalInfo.SetCharLv(GlobalInfo.charLv + 1);
         GlobalInfo.GetCharLv(charLvGauge, charLvBtn, charLvPriceTxt);
-        MainPlayerCtrl mainPlayerCtrl = playerObj.GetComponent<MainPlayerCtrl>();
         // Move speed grows by 1 for each character level. Level 3 gives 8.
         mainPlayerCtrl.playerSpeed = 5 + GlobalInfo.charLv;
 

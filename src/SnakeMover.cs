@@ -28,8 +28,7 @@ public class SnakeMover : MonoBehaviour
 
         float distance = Vector3.Distance(playerTransform.position, transform.position);
 
-        Transform point = transform.Find("pointer");
-        GameObject pointer = point.gameObject;
+        GameObject pointer = transform.Find("pointer").gameObject;
 
         // The pointer is marked as nearby within half the ground size.
         if (distance < GlobalInfo.groundSize/2f)
