@@ -1,4 +1,4 @@
-// Builds the GamePlay scene in code (the engine's part of issue 4): the traveller rig with the Player, the Main Camera with
+// Builds the GamePlay scene in code (the engine's part): the traveller rig with the Player, the Main Camera with
 // its Animator, CameraController and GameController, the minimap camera, the overlay Canvas with the play UI wired like the
 // editor would, and the prefabs (inactive templates under "Prefabs") and grounds that GameController instantiates.
 // Art is blank: sprites, clips and sounds are named objects; grounds are empty objects with the colliders and tags.

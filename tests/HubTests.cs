@@ -1,5 +1,5 @@
-// The Loading scene and the home hub (issue 3), played through the example's scene builders and the stand-in loop without
-// pacing: one test a job, then the branches the jobs rest on. Progress is seeded in the save file only where a job needs it.
+// The Loading scene and the home hub, played through the example's scene builders and the stand-in loop without
+// pacing: a test for each feature, then the branches they rest on. Progress is seeded in the save file only where a test needs it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,7 +66,7 @@ public class HubTests : FreshGame, IDisposable
     static GameObject GroupButton(int g) => Obj("Panel" + g).transform.Find("BtnItem").gameObject;
     static ShopBtnCtrl Group(int g) => GroupButton(g).GetComponent<ShopBtnCtrl>();
 
-    // ---- one test a job ----
+    // ---- a test for each feature ----
 
     [Theory]
     [InlineData("en_US.UTF-8", "Loading...", "WarningEng")]
@@ -285,7 +285,7 @@ public class HubTests : FreshGame, IDisposable
             On("OceanPlanet"), On("MazePlanet"), On("TutorialCaption")));
     }
 
-    // ---- branches the jobs rest on ----
+    // ---- branches the features rest on ----
 
     [Theory]
     [InlineData(0, "01", false, false)]   // a fresh planet: level 1 only

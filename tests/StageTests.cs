@@ -1,4 +1,5 @@
-// The GamePlay stage through the example's scenes and commands: a test a job of issue 4, then the branches they rest on.
+// The GamePlay stage through the example's scenes and commands: a test for each feature of a stage, then the
+// branches they rest on.
 // A stage loads as the hub leaves it (Main starts; mapID/mapLv set; GamePlay loads). Contact: the traveller's root is
 // moved onto the spot of what it touches, and the stand-in's physics delivers the trigger.
 using System;
@@ -75,10 +76,10 @@ public class StageTests : FreshGame
         Assert.Equal("SnakeGround" + ground + "(Clone)", Assert.Single(Clones("SnakeGround")).name);
     }
 
-    // ---- one test a job ----
+    // ---- a test for each feature ----
 
     [Fact]
-    public void Job1_StageIsBuiltFromTheTable()
+    public void StageIsBuiltFromTheTable()
     {
         Stage(1, 7);
         var info = StageList.Instance.GetStageInfo(1, 7);
@@ -100,7 +101,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job2_IntroFliesInLandsCountsDownThenShowsTheControls()
+    public void IntroFliesInLandsCountsDownThenShowsTheControls()
     {
         Stage(1, 1);
         Vector3 landing = new Vector3(0, R + 2.5f, 0);
@@ -119,7 +120,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job3_StickButtonsAndChargedJumpMoveTheTraveller()
+    public void StickButtonsAndChargedJumpMoveTheTraveller()
     {
         Play(1, 1);
         Vector3 right = root.right;
@@ -148,7 +149,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job4_StarsCountLakesSinkAndTreesVolcanoesAndLowRocksKnockBack()   // the snake's bite: Job6
+    public void StarsCountLakesSinkAndTreesVolcanoesAndLowRocksKnockBack()   // the snake's bite: SnakesIdleWanderChaseTheTravellerAndTheirBiteFreezesIt
     {
         Play(1, 2);
         int stars = Clones("Star").Count, points = GlobalInfo.starPoint;
@@ -172,7 +173,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job5_FoxIdlesWandersFleesTheTravellerNearbyAndShowsOnTheMinimapWhenNear()
+    public void FoxIdlesWandersFleesTheTravellerNearbyAndShowsOnTheMinimapWhenNear()
     {
         Stage(1, 1);
         GameObject fox = Clones("Fox")[0], pointer = fox.transform.Find("pointer").gameObject;
@@ -195,7 +196,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job6_SnakesIdleWanderChaseTheTravellerAndTheirBiteFreezesIt()
+    public void SnakesIdleWanderChaseTheTravellerAndTheirBiteFreezesIt()
     {
         Stage(1, 7);
         GameObject snake = Clones("Snake")[0];
@@ -219,7 +220,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job7_CatchingTheFoxClearsTheStageAndNextLoadsTheNextLevelOrReplaysTheLast()
+    public void CatchingTheFoxClearsTheStageAndNextLoadsTheNextLevelOrReplaysTheLast()
     {
         foreach (int lv in new[] { 3, 10 })
         {
@@ -241,7 +242,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job8_TimeRunningOutEndsInGameOverWhoseRetryAndHomeWork()
+    public void TimeRunningOutEndsInGameOverWhoseRetryAndHomeWork()
     {
         foreach (string button in new[] { "BtnRetry", "BtnHome" })
         {
@@ -259,7 +260,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job9_PauseButtonBackKeyFocusAndAppPauseStopTheStageUntilResumed()
+    public void PauseButtonBackKeyFocusAndAppPauseStopTheStageUntilResumed()
     {
         Play(1, 1);
         foreach (var (pause, resume) in new (Action, Action)[] { (() => Do("click BtnPause"), () => Do("click BtnResume")),
@@ -281,7 +282,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void Job10_StageTutorialWalksStepsFourToEightOverTheControlsAfterTheHub()
+    public void StageTutorialWalksStepsFourToEightOverTheControlsAfterTheHub()
     {
         PlayerPrefs.SetInt("TutorialStep", 3);                               // the hub's last step: tap the snake planet
         host.Load("Main");
@@ -306,7 +307,7 @@ public class StageTests : FreshGame
         Assert.Empty(Clones("FingerTap"));
     }
 
-    // ---- the branches the jobs rest on ----
+    // ---- the branches the features rest on ----
 
     [Theory]
     [InlineData(2, 0.5f, 0.01f, 1, 3, false)]    // above half the limit: 3 seeds of the tier's kind; no ad on map 1 levels 1-2
