@@ -119,7 +119,7 @@ public class GameController : MonoBehaviour {
 			tmpTransform.localPosition = new Vector3(38.0f,-2.2f,0);
 			groundObj = Instantiate(snakeGround[getGroundNum(GlobalInfo.mapLv)],Vector3.zero,Quaternion.Euler(-90.0f,0,0));
 			groundObj.transform.localScale = Vector3.one;
-			AddVolcatnoPositions();
+			AddVolcanoPositions();
 			break;
 		case 2:
 			tmpTransform.localPosition = new Vector3(15.0f,-2.2f,0);
@@ -160,9 +160,9 @@ public class GameController : MonoBehaviour {
 		InitTransIcon();
 
 		string appId = "ca-app-pub-XXXXXXXXXXXXXXXX~XXXXXXXXXX";
-		string interstitiaAdUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+		string interstitialAdUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
 		MobileAds.Initialize(appId);
-		interstitial = new InterstitialAd(interstitiaAdUnitId);
+		interstitial = new InterstitialAd(interstitialAdUnitId);
 		AdRequest adRequest = new AdRequest.Builder().Build();
 		interstitial.LoadAd(adRequest);
 	}
@@ -472,7 +472,7 @@ public class GameController : MonoBehaviour {
 		MakeObj(6, hurdleObj, stageInfo.numHurdle, randomPositionList, stageInfo.groundSize);
 	}
 
-	void AddVolcatnoPositions(){
+	void AddVolcanoPositions(){
 		// Child 1 of the ground holds the volcano markers. Each one is projected onto the sphere
 		// surface so map 2 pickups can sit on them.
 		Transform tr = groundObj.transform.GetChild(1);
@@ -500,8 +500,8 @@ public class GameController : MonoBehaviour {
 				foxMover.playerTransform = playerTransform;
 				foxMover.moveSpeed = speed;
 			}else if(GlobalInfo.mapID == 2){
-				Vector3 tmpPostion = randomPositionList[0];
-				GameObject ins = Instantiate(gameObj, tmpPostion, Quaternion.FromToRotation(Vector3.up, tmpPostion));
+				Vector3 tmpPosition = randomPositionList[0];
+				GameObject ins = Instantiate(gameObj, tmpPosition, Quaternion.FromToRotation(Vector3.up, tmpPosition));
 				ins.transform.RotateAround(Vector3.zero, Vector3.left, -20f);
 				FoxMover foxMover = ins.GetComponent<FoxMover>();
 				foxMover.playerTransform = playerTransform;

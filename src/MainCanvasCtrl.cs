@@ -513,7 +513,7 @@ public class MainCanvasCtrl : MonoBehaviour {
             // The copy is needed so each listener keeps its own index; capturing i directly would
             // give every button the final loop value.
             int tmpI = i;
-            roseBtn.onClick.AddListener(() => roseCtrl1.RoseGargenBtnClick(tmpI));
+            roseBtn.onClick.AddListener(() => roseCtrl1.RoseGardenBtnClick(tmpI));
             
         }
 

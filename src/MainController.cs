@@ -138,13 +138,13 @@ public class MainController : MonoBehaviour
 
     GameObject touchBtn;
     float touchTime;
-    Vector3 touchPostion;
+    Vector3 touchPosition;
 
     Vector3 aroundVector;
     float cameraRotateValue;
     Quaternion mainPlanetRotation;
     Quaternion targetMainPlanetRot;
-    bool isTurnMainPalnet;
+    bool isTurnMainPlanet;
 
     void Start()
     {
@@ -297,7 +297,7 @@ public class MainController : MonoBehaviour
             // has no done flag and runs every frame.
             mainPlanetTransform.rotation = Quaternion.Slerp(mainPlanetTransform.rotation, targetMainPlanetRot, 3f * Time.deltaTime);
         }
-        if (screenMode == 3 && isTurnMainPalnet)
+        if (screenMode == 3 && isTurnMainPlanet)
         {
             bool doneMove = false;
             if (Quaternion.Angle(mainPlanetTransform.rotation, targetMainPlanetRot) > 1)
@@ -318,7 +318,7 @@ public class MainController : MonoBehaviour
             }
             else if (doneMove)
             {
-                isTurnMainPalnet = false;
+                isTurnMainPlanet = false;
             }
         }
 
@@ -439,9 +439,9 @@ public class MainController : MonoBehaviour
         // lets the user rotate the camera with mouse position
         if (Input.GetMouseButtonDown(0))
         {
-            if (screenMode == 3 && isTurnMainPalnet)
+            if (screenMode == 3 && isTurnMainPlanet)
             {
-                isTurnMainPalnet = false;
+                isTurnMainPlanet = false;
             }
 
 
@@ -458,7 +458,7 @@ public class MainController : MonoBehaviour
                     {
                         touchBtn = results[i].gameObject;
                         touchTime = Time.time;
-                        touchPostion = Input.mousePosition;
+                        touchPosition = Input.mousePosition;
                     }
                 }
             }
@@ -722,7 +722,7 @@ public class MainController : MonoBehaviour
                         // A press counts as a tap only if it lasted at most 0.5 s, moved at least
                         // a little, and moved no more than 0.3 inch. A press at exactly the same
                         // pixel is also rejected.
-                        if (Time.time - touchTime > 0.5f || touchPostion == Input.mousePosition || Vector3.Distance(touchPostion, Input.mousePosition) > .3f * Screen.dpi)
+                        if (Time.time - touchTime > 0.5f || touchPosition == Input.mousePosition || Vector3.Distance(touchPosition, Input.mousePosition) > .3f * Screen.dpi)
                         {
                             touchBtn = null;
                             break;
@@ -756,7 +756,7 @@ public class MainController : MonoBehaviour
     /// </summary>
     void SetScreen()
     {
-        PlanetRotation plnetRot = mainPlanetTransform.GetComponent<PlanetRotation>();
+        PlanetRotation planetRot = mainPlanetTransform.GetComponent<PlanetRotation>();
 
         switch (screenMode)
         {
@@ -784,7 +784,7 @@ public class MainController : MonoBehaviour
                 screenMode = 1;
                 mainCamera.fieldOfView = 22f;
 
-                plnetRot.rotateSpeed = 2f;
+                planetRot.rotateSpeed = 2f;
 
 
 
@@ -815,7 +815,7 @@ public class MainController : MonoBehaviour
 
                 screenMode = 2;
                 mainCamera.fieldOfView = 4f;
-                plnetRot.rotateSpeed = 0f;
+                planetRot.rotateSpeed = 0f;
 
                 targetMainPlanetRot = mainPlanetRot[0];
 
@@ -848,8 +848,8 @@ public class MainController : MonoBehaviour
 
                 screenMode = 3;
                 mainCamera.fieldOfView = 18;
-                plnetRot.rotateSpeed = 0f;
-                isTurnMainPalnet = false;
+                planetRot.rotateSpeed = 0f;
+                isTurnMainPlanet = false;
 
                 if (GlobalInfo.isTutorialOn)
                 {
@@ -878,7 +878,7 @@ public class MainController : MonoBehaviour
 
                 screenMode = 4;
                 mainCamera.fieldOfView = 5;
-                plnetRot.rotateSpeed = 0f;
+                planetRot.rotateSpeed = 0f;
 
                 if (GlobalInfo.isTutorialOn)
                 {
@@ -1337,7 +1337,7 @@ public class MainController : MonoBehaviour
     public void SetMainPlanetRotation(int idx)
     {
         targetMainPlanetRot = planetItemRot[idx];
-        isTurnMainPalnet = true;
+        isTurnMainPlanet = true;
     }
 
     bool IsDoubleClick()

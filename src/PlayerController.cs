@@ -83,9 +83,9 @@ public class PlayerController : MonoBehaviour {
 	public float runPercent;
 	private bool pondAnimPlayed;
 	private bool groundAnimPlayed;
-	private float onLakeRemaning;
+	private float onLakeRemaining;
 	private bool isLakeOut;
-	private float onGroundRemaning;
+	private float onGroundRemaining;
 	public GameObject jumpBtnObj;
 	public GameObject[] charDecos;
 
@@ -97,7 +97,7 @@ public class PlayerController : MonoBehaviour {
 		playerAnimation.Play();
 		// Must run before the scaling below, because it overwrites playerSpeed with the
 		// character's base value.
-		LoadCharatorValue ();
+		LoadCharacterValue ();
 		parentTransform = transform.parent;
 		cameraTransform = mainCamera.transform;
 		pondAnimPlayed = false;
@@ -147,8 +147,8 @@ public class PlayerController : MonoBehaviour {
 
 	// -----------------<Private Methods>-----------------
 
-	// Charator Atribute ---------------------------------
-	void LoadCharatorValue () {
+	// Character Attribute ---------------------------------
+	void LoadCharacterValue () {
 		playerSpeed = GlobalInfo.GetRunSpeedValue ();
 		jumpHeight = GlobalInfo.GetJumpValue ();
 		onPlaneTime = GlobalInfo.GetFlyTimeValue ();
@@ -203,8 +203,8 @@ public class PlayerController : MonoBehaviour {
 			// The lake flag clears only once isLakeOut is set and the 1 second timer is nearly
 			// spent.
 			if (isOnLake && isLakeOut){
-				onLakeRemaning -= Time.deltaTime;
-				if (onLakeRemaning < 0.1f){
+				onLakeRemaining -= Time.deltaTime;
+				if (onLakeRemaining < 0.1f){
 					isOnLake = false;
 				}
 			}
@@ -233,15 +233,15 @@ public class PlayerController : MonoBehaviour {
 
 				// After stepping from a pond onto safe ground, a 0.5 s grace keeps a quick step
 				// back off from counting as pond. Time spent on safe ground uses up that grace.
-				if (onGroundRemaning <= 0f && !isOnRoad && !isOnCutTree && !isOnLeaf){
+				if (onGroundRemaining <= 0f && !isOnRoad && !isOnCutTree && !isOnLeaf){
 					isOnPond = true;
 					groundAnimPlayed = false;
 				} else { 
 					if (isOnPond){
-						onGroundRemaning = 0.5f;
+						onGroundRemaining = 0.5f;
 						isOnPond = false;
 					} else {
-						onGroundRemaning -= Time.deltaTime;
+						onGroundRemaining -= Time.deltaTime;
 					}
 					pondAnimPlayed = false;
 				}
@@ -724,7 +724,7 @@ public class PlayerController : MonoBehaviour {
 		case "Lakes":
 			isOnLake = true;
 			isLakeOut = false;
-			onLakeRemaning = 1.0f;
+			onLakeRemaining = 1.0f;
 			break;
 		}
 	}

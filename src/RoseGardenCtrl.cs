@@ -236,7 +236,7 @@ public class RoseGardenCtrl : MonoBehaviour
     }
 
     // Rose Garden Button Click
-    public void RoseGargenBtnClick(int idx)
+    public void RoseGardenBtnClick(int idx)
     {
         int roseStat = roses[idx].GetRose();
         switch (roseStat)
@@ -563,7 +563,7 @@ public class RoseGardenCtrl : MonoBehaviour
         Button b = roseCanvasObjs[idx].GetComponent<Button>();
         // Copies idx into a local so that each listener keeps its own plot index.
         int tmpI = idx;
-        b.onClick.AddListener(() => RoseGargenBtnClick(tmpI));
+        b.onClick.AddListener(() => RoseGardenBtnClick(tmpI));
     }
 
     // isActive : Show Rose or Not
