@@ -32,7 +32,7 @@ public class StageTests : FreshGame
         gc = Obj("GameController").GetComponent<GameController>();
     }
     void Play(int map, int lv) { Stage(map, lv); Playing(); }
-    static void Playing() => Assert.True(Until(() => GlobalInfo.nowPlayState == 3));
+    static void Playing() => Assert.True(Until(() => GlobalInfo.nowPlayState == PlayState.PLAYING));
     void Do(params string[] commands) { foreach (string c in commands) host.Execute(c); }
     void Wait(float s) => host.Execute("wait " + s.ToString(CultureInfo.InvariantCulture));
     static bool Until(Func<bool> done, float seconds = 10) { for (int i = 0; i < seconds * 40 && !done(); i++) Engine.Frame(); return done(); }
@@ -106,10 +106,10 @@ public class StageTests : FreshGame
         Stage(1, 1);
         Vector3 landing = new Vector3(0, R + 2.5f, 0);
         float far = Vector3.Distance(pc.transform.position, landing);
-        Assert.Equal((1, "Flying", true, true, false), (GlobalInfo.nowPlayState, pc.playerAnimation.clip.name, pc.planeObj.activeSelf, Shown("Fade"), Shown("TitleImg") || Shown("BtnJump")));
+        Assert.Equal((PlayState.INTRO_FLY, "Flying", true, true, false), (GlobalInfo.nowPlayState, pc.playerAnimation.clip.name, pc.planeObj.activeSelf, Shown("Fade"), Shown("TitleImg") || Shown("BtnJump")));
         Wait(1);
         Assert.True(Vector3.Distance(pc.transform.position, landing) < far);
-        Assert.True(Until(() => GlobalInfo.nowPlayState == 2));
+        Assert.True(Until(() => GlobalInfo.nowPlayState == PlayState.INTRO_COUNTDOWN));
         Assert.Equal((new Vector3(0, R, 0), false, "Idle"), (pc.transform.position, pc.planeObj.activeSelf, pc.playerAnimation.clip.name));
         Assert.True(Shown("ImgCountDown") && Shown("TitleImg") && !Shown("BtnJump") && !Shown("Fade"));
         Wait(1.5f);
@@ -229,11 +229,11 @@ public class StageTests : FreshGame
             GameObject fox = Clones("Fox")[0];
             GoTo(fox.transform.position);
             Wait(0.1f);
-            Assert.True(Sound("FoxTouch") && fox == null && GlobalInfo.nowPlayState == 5 && In(gc.cameraTransform.gameObject, "PlayEndCamera"));
+            Assert.True(Sound("FoxTouch") && fox == null && GlobalInfo.nowPlayState == PlayState.ENDING_ANIM && In(gc.cameraTransform.gameObject, "PlayEndCamera"));
             Assert.True(Until(() => Clones("Firework").Count > 0, 3));
             if (lv == 3) Assert.Equal((seeds + 3, seeds + 3, 3, "GameClear"), (GlobalInfo.seed1Point, PlayerPrefs.GetInt("Seed1Point"), PlayerPrefs.GetInt("StageCurrentLv1"), pc.playerAnimation.clip.name));
             Assert.False(Shown("GameClear"));
-            Assert.True(Until(() => GlobalInfo.nowPlayState == 7, 4));
+            Assert.True(Until(() => GlobalInfo.nowPlayState == PlayState.END, 4));
             Assert.True(log.Contains("[ad] interstitial shown") && Shown("BtnNext") && !Shown("BtnJump"));
             log.Clear();
             Do("click BtnNext", "wait 1.2");
@@ -248,7 +248,7 @@ public class StageTests : FreshGame
         {
             if (button == "BtnRetry") Play(1, 2); else Playing();
             GlobalInfo.timeCount = 0.5f;                                      // the clock nearly run down
-            Assert.True(Until(() => GlobalInfo.nowPlayState == 6, 1));
+            Assert.True(Until(() => GlobalInfo.nowPlayState == PlayState.GAMEOVER, 1));
             Assert.Equal(("00:00", "BittenSnake", false), (Txt("TimeCount"), pc.playerAnimation.clip.name, Shown("GameOver")));
             Wait(2.1f);
             Assert.True(Shown("GameOver") && !Shown("BtnJump"));
@@ -269,11 +269,11 @@ public class StageTests : FreshGame
         {
             pause();
             float left = GlobalInfo.timeCount;
-            Assert.True(GlobalInfo.nowPlayState == 4 && Time.timeScale == 0 && Shown("BtnResume") && !Shown("BtnJump"));
+            Assert.True(GlobalInfo.nowPlayState == PlayState.PAUSE && Time.timeScale == 0 && Shown("BtnResume") && !Shown("BtnJump"));
             Assert.Equal(0, Forward(() => Do("down 250 700", "wait 1", "up")), 3);
             Assert.Equal(left, GlobalInfo.timeCount);
             resume();
-            Assert.True(GlobalInfo.nowPlayState == 3 && Time.timeScale == 1 && !Shown("Pause") && Shown("BtnJump"));
+            Assert.True(GlobalInfo.nowPlayState == PlayState.PLAYING && Time.timeScale == 1 && !Shown("Pause") && Shown("BtnJump"));
             Wait(0.5f);
             Assert.InRange(left - GlobalInfo.timeCount, 0.45f, 0.55f);
         }
@@ -321,7 +321,7 @@ public class StageTests : FreshGame
         GlobalInfo.timeCount = gc.maxTimeCount * part + off + 0.025f;       // what the clock reads after this frame
         Engine.Frame();
         GoTo(Clones("Fox")[0].transform.position);
-        Assert.True(Until(() => GlobalInfo.nowPlayState == 7, 7));
+        Assert.True(Until(() => GlobalInfo.nowPlayState == PlayState.END, 7));
         int[] after = { 0, GlobalInfo.seed1Point, GlobalInfo.seed2Point, GlobalInfo.seed3Point };
         Assert.Equal((seeds, seeds, ad), (after[kind] - before[kind], after.Sum() - before.Sum(), log.Contains("[ad] interstitial shown")));
     }
