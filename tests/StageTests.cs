@@ -149,7 +149,7 @@ public class StageTests : FreshGame
     }
 
     [Fact]
-    public void StarsCountLakesSinkAndTreesVolcanoesAndLowRocksKnockBack()   // the snake's bite: SnakesIdleWanderChaseTheTravellerAndTheirBiteFreezesIt
+    public void StarsCountLakesSinkAndTreesVolcanoesAndLowRocksKnockBack()   // the snake's bite: in the snakes' test
     {
         Play(1, 2);
         int stars = Clones("Star").Count, points = GlobalInfo.starPoint;
