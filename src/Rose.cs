@@ -70,7 +70,7 @@ public class Rose
         }
         else if (t < GlobalInfo.requiredTime[roseType] + goldenTime)
         {
-            return 2;
+            return 3;
         }
         else
         {

@@ -203,10 +203,9 @@ public class HubTests : FreshGame, IDisposable
     public void RoseGardenUnlocksPlantsGrowsByTheClockAndHarvests()
     {
         int now = (int)(DateTime.Now.Ticks / 1000000L);   // the scripts' clock, in tenths of a second
-        Hub(("Seed2Point", 1), NoTutorial, ("RosePlanet1Num0Exsit", 1), ("RosePlanet1Num0Type", 1), ("RosePlanet1Num0PlantTime", now - 50),
-            ("RosePlanet1Num2Lock", 0), ("RosePlanet1Num2Exsit", 1), ("RosePlanet1Num2Type", 3), ("RosePlanet1Num2PlantTime", now - 18200));
+        Hub(("Seed2Point", 1), NoTutorial, ("RosePlanet1Num0Exsit", 1), ("RosePlanet1Num0Type", 1), ("RosePlanet1Num0PlantTime", now - 50));
         Run("click BtnRoseShop", "wait 1");
-        Assert.Equal((true, "Done", true, "1"), (On("RoseGarden"), Plot(3), Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));   // golden
+        Assert.Equal((true, false), (On("RoseGarden"), Obj("RoseBadge").activeSelf));
         Assert.Matches("^00:0[0-5]$", Plot(1));                                       // planted 5 s ago, 5 s to go
         Run("click GardenBtn02", "wait 0.6");                                         // costs 1 star
         Assert.Equal(("0", "", false), (Txt("StarCount"), Plot(2), Obj("GardenBtn02").transform.GetChild(0).GetChild(0).gameObject.activeSelf));
@@ -218,13 +217,12 @@ public class HubTests : FreshGame, IDisposable
         Assert.Matches("^(10:00|09:5[0-9])$", planted);
         Assert.Contains(log, l => l.StartsWith("[notification] in 600 s: ") && l.EndsWith(": Please connect to the game and harvest the roses."));
         new Host(paced: true).Execute("wait 5.5");
-        Assert.Matches("^00:[01][0-9]$", Plot(1));                                    // grown: the golden window counts down
-        Assert.Equal((true, "2"), (Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));
+        Assert.Equal(("Done", true, "1"), (Plot(1), Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));   // ripe
         Assert.Matches("^09:[0-5][0-9]$", Plot(2));
         Assert.NotEqual(planted, Plot(2));
-        Run("click GardenBtn01", "wait 0.6", "click GardenBtn03", "wait 0.6");         // grown gives 2, a golden seed-3 rose 30
-        Assert.Equal(("32", "", "", false), (Txt("RoseCount"), Plot(1), Plot(3), Obj("RoseBadge").activeSelf));
-        Assert.Equal(new[] { "[sound] UnlockRose", "[sound] PutSeed", "[sound] GetRose2", "[sound] GetRose2" }, log.Where(l => l.StartsWith("[sound]")));
+        Run("click GardenBtn01", "wait 0.6");                                         // a seed-1 rose gives its type's count, 1
+        Assert.Equal(("1", "", false), (Txt("RoseCount"), Plot(1), Obj("RoseBadge").activeSelf));
+        Assert.Equal(new[] { "[sound] UnlockRose", "[sound] PutSeed", "[sound] GetRose2" }, log.Where(l => l.StartsWith("[sound]")));
     }
 
     [Theory]

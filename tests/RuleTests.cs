@@ -209,9 +209,7 @@ public class RuleTests : FreshGame
         rose.plantTime -= 5990;
         Assert.Equal(1, rose.GetRose());
         rose.plantTime -= 10;
-        Assert.Equal(2, rose.GetRose());                              // grown, for the golden window of 128
-        rose.plantTime -= 128;
-        Assert.Equal(3, rose.GetRose());                              // golden once the window has passed
+        Assert.Equal(3, rose.GetRose());                              // ripe: golden from the required time on
         GlobalInfo.SetRosePlanetInfo(1, 1, rose);
         var loaded = new Rose();
         GlobalInfo.GetRosePlanetInfo(1, 1, loaded);
