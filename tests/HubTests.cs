@@ -217,10 +217,10 @@ public class HubTests : FreshGame, IDisposable
         Assert.Matches("^(10:00|09:5[0-9])$", planted);
         Assert.Contains(log, l => l.StartsWith("[notification] in 600 s: ") && l.EndsWith(": Please connect to the game and harvest the roses."));
         new Host(paced: true).Execute("wait 5.5");
-        Assert.Equal(("Done", true, "1"), (Plot(1), Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));   // ripe
+        Assert.Equal(("Done", true, "1"), (Plot(1), Obj("RoseBadge").activeSelf, Txt("RoseBadgeCount")));
         Assert.Matches("^09:[0-5][0-9]$", Plot(2));
         Assert.NotEqual(planted, Plot(2));
-        Run("click GardenBtn01", "wait 0.6");                                         // a seed-1 rose gives its type's count, 1
+        Run("click GardenBtn01", "wait 0.6");
         Assert.Equal(("1", "", false), (Txt("RoseCount"), Plot(1), Obj("RoseBadge").activeSelf));
         Assert.Equal(new[] { "[sound] UnlockRose", "[sound] PutSeed", "[sound] GetRose2" }, log.Where(l => l.StartsWith("[sound]")));
     }

@@ -209,7 +209,7 @@ public class RuleTests : FreshGame
         rose.plantTime -= 5990;
         Assert.Equal(1, rose.GetRose());
         rose.plantTime -= 10;
-        Assert.Equal(3, rose.GetRose());                              // ripe: golden from the required time on
+        Assert.Equal(3, rose.GetRose());                              // grown: the code gives 3 (golden) at once, never 2
         GlobalInfo.SetRosePlanetInfo(1, 1, rose);
         var loaded = new Rose();
         GlobalInfo.GetRosePlanetInfo(1, 1, loaded);
